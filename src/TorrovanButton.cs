@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class TorrovanButton : MonoBehaviour {
+	
+	public ButtonType Type = ButtonType.None;
+}
