@@ -1,6 +1,9 @@
 using System;
-using Td.Common;
 
+/// <summary>
+/// Kinds of console output, each shown when A.InfoLevel reaches its level.
+/// </summary>
+public enum ConsoleLogType { Statistic = 1, Analysis = 2, GameResult = 3 }
 
 /// <summary>
 /// Debug logging and assertions; failed asserts only log and never throw.
@@ -44,5 +47,10 @@ public class A
         Console.WriteLine(Message);
 
         DebugLayer.SendLog(Message, DebugLayer.MessagePriority.LEVEL_2);
+    }
+
+    public static void Write(string Message, ConsoleLogType Type)
+    {
+        Write(Message, (int)Type);
     }
 }

@@ -49,7 +49,7 @@ public class TdClashParticip
     res = Defender.Summary();
     foreach (Group att in Attackers)
     {
-      if (att.Reason == Group.ClashReason.NoReason) continue;
+      if (att.Reason == ClashReason.Unknown) continue;
       write = att.Summary();
       res += write;
     }

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Td.Common;
 
 /// <summary>
 /// Resolves one clash stage: divides the defender's units among the attackers, then runs duels per

@@ -53,10 +53,10 @@ public class TdGameState
         Minigame minigame = Minigame.Archery;
         GetMinigameAward(minigame, ref TdCoins, ref TdLosedSuperpowers);
         // The first award table is kept unless its first-place coins are zero; then later
-        // minigames are tried in enum order up to RopeSkipping. The post-increment fetches the
+        // minigames are tried in enum order up to Count. The post-increment fetches the
         // current minigame before advancing, so Archery is fetched a second time before the loop
         // moves on.
-        while (TdCoins[0] == 0 && minigame < Minigame.RopeSkipping)
+        while (TdCoins[0] == 0 && minigame < Minigame.Count)
             GetMinigameAward(minigame++, ref TdCoins, ref TdLosedSuperpowers);
         // random place
         int NewFirstPlace = (int)(Random.NextDouble() * PlayerCount);

@@ -6,7 +6,6 @@ using UnityEngine;
 using System.Xml;
 using System.Xml.Schema;
 
-using ACC;
 
 /// <summary>
 /// Stores the whole game state as XML in one PlayerPrefs string under the key "TDSave".

@@ -79,9 +79,9 @@ namespace TestTD
 		static void CrossSimulation()
 		{
 			string Res = string.Empty;
-			// Iterates every player type from Lara to HK47 by enum order, so it depends on their
-			// declaration sequence.
-			for (TdPlayerType P4 = TdPlayerType.Lara; P4 <= TdPlayerType.HK47; P4 ++)
+			// Iterates every player type from Lara to the last before AITypeCount by enum order, so it
+			// depends on their declaration sequence.
+			for (TdPlayerType P4 = TdPlayerType.Lara; P4 < TdPlayerType.AITypeCount; P4 ++)
 			{	
 				Res += Simulation(100, TdPlayerType.Lara, 0.5f, TdPlayerType.Pirate, 0.5f, P4, 0.1f, P4, 0.9f)
 							+ "\r\n";
