@@ -678,7 +678,7 @@ public class ArrowsGameController : LorraTix {
                 }
 				
 				// From this point canClick stays false and _players is rebuilt every frame in
-				// answer-time order; WinnerSequence reads it in that order.
+				// answer-time order; WinnerSequence ranks the seats by it.
 				if(Time.time >= timeOutRound)
 				{	
                 SortTimeScore(); 					
@@ -754,11 +754,12 @@ public class ArrowsGameController : LorraTix {
             Quaternion bestRot = Quaternion.Euler(90, answerBestTextRot[cnt], 0);
             Quaternion okRot = Quaternion.Euler(0, answerOkTextRot[cnt], 0);
             Quaternion wrongRot = Quaternion.Euler(0, answerWrongTextRot[cnt], 0);
-			if (goodAnswer[cnt] == 1 && _players[cnt].ID == 0) 
+            int rank = _players.IndexOf(ap[cnt]); // seat cnt's place in answer-time order
+			if (goodAnswer[cnt] == 1 && rank == 0) 
 			{
                 anim = Instantiate(greatAnswerText, players[cnt].fireworksOrigin.position*1f, bestRot) as GameObject;
                 anim = anim.transform.FindChild("oTXTanimBest").gameObject;
-				points += _pointsToEarn[_players[cnt].ID];
+				points += _pointsToEarn[rank];
 				LorraTix.scrPads.player[cnt].ApplyItemTexture(answerTextures[cnt]);
 				AudioSource.PlayClipAtPoint(bestSound,players[0].fireworksOrigin.position, volume);
 				yield return new WaitForSeconds(goodAnswerText1.animation.clip.length - 1);
@@ -766,7 +767,7 @@ public class ArrowsGameController : LorraTix {
 			else if (goodAnswer[cnt] == 1)
 			{
                 anim = Instantiate(goodAnswerText1, players[cnt].fireworksOrigin.position, okRot) as GameObject;
-                points += _pointsToEarn[_players[cnt].ID];
+                points += _pointsToEarn[rank];
 				LorraTix.scrPads.player[cnt].ApplyItemTexture(answerTextures[cnt]);
 				AudioSource.PlayClipAtPoint(okSound, players[cnt].fireworksOrigin.position, volume);
 				yield return new WaitForSeconds(goodAnswerText1.animation.clip.length - 1);

@@ -88,7 +88,7 @@ public class AttackVisualizer : MonoBehaviour
 
     private static void SelectUnits(TdClashParticip ClashUnits, ClashPhase Phase, ClashSubPhase SubPhase)
     {
-        if (Phase == ClashPhase.OffBorder)
+        if (Phase == ClashPhase.Far)
         {
             SelectDefendersAndAttackersForSubPhase(ClashUnits, SubPhase, false);
         }

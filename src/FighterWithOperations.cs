@@ -1,5 +1,4 @@
 using System.Collections;
-using Spark;
 using UnityEngine;
 
 public class FighterWithOperations : UnitWithOperations

@@ -1,10 +1,5 @@
 using UnityEngine;
 
-public enum objectColor
-{
-    Red,
-    Yellow
-}
 
 
 

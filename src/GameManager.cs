@@ -749,7 +749,7 @@ public class GameManager : LorraTix
         {
             _selectorPlayer = player;
 
-            PlayerData data = PlayerManager.GetPlayerByColor(player);
+            Player data = PlayerManager.GetPlayerByColor(player);
 
             if (!data.IsHumanPlayer)
             {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Serialization;
 
 public class OneClashP3Run : MonoBehaviour
 {
@@ -199,7 +198,7 @@ public class OneClashP3Run : MonoBehaviour
     {
         Synch state = GroupSynch.GetState();
 
-        if (state == Synch.Free)
+        if (state == Synch.Idle)
             return (true);
         if (state != Synch.Busy)            // SkipMode
             GroupSynch.EndWaiting(state);

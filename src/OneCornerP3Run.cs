@@ -4,9 +4,7 @@ using System.Collections;
 
 using UnityEngine;
 
-using VirtualClasses;
 
-using PlayerDefs;
 
 /// <summary>
 /// Drives one corner of the battle screen: units panel, clash panel, resources and the fight
@@ -126,7 +124,7 @@ public class OneCornerP3Run : MonoBehaviour {
 
         // An unused corner hides itself and reports Idle at once so the other side never waits on
         // it.
-        if (Type == CornerType.CornerOff) {
+        if (Type == CornerType.Inactive) {
             @gameObject.SetActive(false);
             PanelFight.Use = false;
             Sync.Signal(Synch.Idle);
@@ -210,7 +208,7 @@ public class OneCornerP3Run : MonoBehaviour {
 
 
     public void EndClash() {
-        if (Type == CornerType.CornerOff) 
+        if (Type == CornerType.Inactive) 
             return;
         // Busy holds the other side until BaseReturn signals Idle after the return animation.
         Sync.Signal(Synch.Busy);
@@ -253,7 +251,7 @@ public class OneCornerP3Run : MonoBehaviour {
     /// reports Idle, so a skip leaves no coroutine waiting on Sync.
     /// </summary>
     public void MakeSkip() {
-        if (Type == CornerType.CornerOff) 
+        if (Type == CornerType.Inactive) 
             return;
 
         StopAllCoroutines();
@@ -277,7 +275,7 @@ public class OneCornerP3Run : MonoBehaviour {
     /// chain, with a null sequence, so the corner passes through the sync points.
     /// </summary>
     public void ShowSubPhase(ClashPhase Phase, ClashSubPhase SubPhase, P3RunInfo RunInfo) {
-        if (Type == CornerType.CornerOff) 
+        if (Type == CornerType.Inactive) 
             return;
         ActPhase = Phase;
         ActSubPhase = SubPhase;
@@ -512,7 +510,7 @@ public class OneCornerP3Run : MonoBehaviour {
     }
 
     public void HidePanelUnits() {
-        if (Type == CornerType.CornerOff) 
+        if (Type == CornerType.Inactive) 
             return;
         if (PanelUnits && Type == CornerType.Defender) {
             PanelUnits.ShowOffScreen();
@@ -520,7 +518,7 @@ public class OneCornerP3Run : MonoBehaviour {
     }
 
     public void ShowBombing(P3BombingDesc BombingDesc) {
-        if (Type == CornerType.CornerOff) 
+        if (Type == CornerType.Inactive) 
             return;
         
         // An attacker without a bombing description does nothing, and the defender panel keeps its

@@ -315,20 +315,20 @@ public class ScrGames : LorraTix
     }
 
     /// <summary>
-    /// If a computer player is choosing, or the mode is Purple, the list holds a single random map.
-    /// Only outside Purple are all maps made active again.
+    /// If a computer player is choosing, or the mode is Randomize, the list holds a single random map.
+    /// Only outside Randomize are all maps made active again.
     /// </summary>
     public void ChooseGameForTD()
     {
         GameManager.TryFreeMemory();
         Show();
 
-        if (!GameManager.IsSelectorPlayerHuman() || TowerDefense.GetSelectMinigameMode() == SelectMinigameMode.Purple)
+        if (!GameManager.IsSelectorPlayerHuman() || TowerDefense.GetSelectMinigameMode() == SelectMinigameMode.Randomize)
         {
             foreach (Map map in mapManager.mapList)
             {
                 map.IsChecked = false;
-                if (TowerDefense.GetSelectMinigameMode() != SelectMinigameMode.Purple)
+                if (TowerDefense.GetSelectMinigameMode() != SelectMinigameMode.Randomize)
                     map.IsActive = true;
             }
             GameList.Clear();
@@ -355,7 +355,7 @@ public class ScrGames : LorraTix
 
         Labels[2].SetActive(true);
 
-        if (TowerDefense.GetSelectMinigameMode() == SelectMinigameMode.Purple)
+        if (TowerDefense.GetSelectMinigameMode() == SelectMinigameMode.Randomize)
         {
             Labels[2].GetComponent<UILabel>().text = "RANDOM";
             // With no human chooser the Next button is centred, not turned towards a player's

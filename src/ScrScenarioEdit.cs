@@ -99,7 +99,7 @@ public class ScrScenarioEdit : LorraTix
 
 		// Rows are only built on the first run of this build version; otherwise properties stays
 		// as assigned elsewhere.
-		if (BuildSettings.Instance != null && BuildSettings.Instance.FirstRun && BuildSettings.Instance.BuildVersion == BuildSettings.Version.ProtectTheQueen)
+		if (BuildSettings.Instance != null && BuildSettings.Instance.FirstRun && BuildSettings.Instance.BuildVersion == BuildSettings.GameVersion.TD)
 		{
 			Property = Resources.Load("EmptyProp", typeof(GameObject)) as GameObject;
 			CreateProps();

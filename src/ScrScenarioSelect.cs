@@ -120,7 +120,7 @@ public class ScrScenarioSelect : LorraTix
                     , DebugLayer.MessagePriority.LEVEL_ALL);
                 // In Random mode the map list is prepared first, and the game is not started from
                 // here.
-                if (ScrGameModeSelect.info.RunScenario.MinigamesSelection == MiniGamesSelection.Random)
+                if (ScrGameModeSelect.info.RunScenario.MinigamesSelection == SelectMinigameMode.Randomize)
                 {
                     LorraTix.scrGames.GetMapListForRandomSelectionMode(ScrGameModeSelect.info);
                 }

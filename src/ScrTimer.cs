@@ -160,7 +160,7 @@ public class ScrTimer : LorraTix
 
     public void SetRoundsCount (MapConfig.RoundCount val)
     {
-        if (val == MapConfig.RoundCount.None)
+        if (val == MapConfig.RoundCount.Null)
         {
             roundContainer.SetActive(false);
         }

@@ -139,7 +139,7 @@ public class TDAIManager  : MonoBehaviour
             Intelligence = LorraTix.gameManager.valAI;
         }
 
-        TdPlayer PlayerObj = WorldState.GetPlayerByColor(color);
+        TdPlayerDef PlayerObj = WorldState.GetPlayerByColor(color);
 
         TdAI AIObj = new TdAI(Intelligence, AIType, WorldState, PlayerObj);
     }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using DebugLayer;
 
 public class TdRunTutorialGuide : MonoBehaviour
 {
@@ -29,7 +28,7 @@ public class TdRunTutorialGuide : MonoBehaviour
     /// </summary>
     public static TdTutorialGuideType GetTutorialGuideForId(int id)
     {
-        DebugLayer.DebugLayer.SendLog("Tutorial guide id to run: " + id, DebugLayer.DebugLayer.MessagePriority.LEVEL_2);
+        DebugLayer.SendLog("Tutorial guide id to run: " + id, DebugLayer.MessagePriority.LEVEL_2);
         switch (id)
         {
             case 1: return TdTutorialGuideType.BuyUnits;
@@ -41,7 +40,7 @@ public class TdRunTutorialGuide : MonoBehaviour
 
     public IEnumerator Run(TdTutorialGuideType GuideType)
     {
-        DebugLayer.DebugLayer.SendLog("Tutorial guide to run: " + (GuideType), DebugLayer.DebugLayer.MessagePriority.LEVEL_2);
+        DebugLayer.SendLog("Tutorial guide to run: " + (GuideType), DebugLayer.MessagePriority.LEVEL_2);
         switch (GuideType)
         {
             case TdTutorialGuideType.BuyUnits:
@@ -99,7 +98,7 @@ public class TdRunTutorialGuide : MonoBehaviour
 
     IEnumerator RunBuyUnits()
     {
-        DebugLayer.DebugLayer.SendLog("Tutorial guide starting RunBuyUnits", DebugLayer.DebugLayer.MessagePriority.LEVEL_2);
+        DebugLayer.SendLog("Tutorial guide starting RunBuyUnits", DebugLayer.MessagePriority.LEVEL_2);
         Vector2 testPosition = new Vector2(0, 2);
         // 13 equals the number of steps run below.
         SetupTutorialStepCount(13);
@@ -358,7 +357,7 @@ public class TdRunTutorialGuide : MonoBehaviour
         // player is the target of the scripted duel.
         Opp.SetDefenceLostCoinsBonus(0.7f);
 
-        DebugLayer.DebugLayer.SendLog("Tutorial guide starting RunSendUnits", DebugLayer.DebugLayer.MessagePriority.LEVEL_2);
+        DebugLayer.SendLog("Tutorial guide starting RunSendUnits", DebugLayer.MessagePriority.LEVEL_2);
 
         yield return StartCoroutine(RunGuideStep(TdTutorialGuideStep.BuySellUnits, 160, 220, 10, GuideForPlayer
                                                     , "Buy 160 Fighters, 220 Bombers and 10 Anti Aircraft Guns as you have learned in tutorial Spending. \n" +
@@ -525,7 +524,7 @@ public class TdRunTutorialGuide : MonoBehaviour
         TdPlayerDef Opp = GameState.GetState().GetPlayerByColor(OppPlayer);
         Opp.SetDefenceLostCoinsBonus(0.7f);
 
-        DebugLayer.DebugLayer.SendLog("Tutorial guide starting RunUpgradeUnits", DebugLayer.DebugLayer.MessagePriority.LEVEL_2);
+        DebugLayer.SendLog("Tutorial guide starting RunUpgradeUnits", DebugLayer.MessagePriority.LEVEL_2);
 
         yield return StartCoroutine(RunGuideStep(TdTutorialGuideStep.BuySellUnits, 140, 200, 10, PlayerColor.Red
                                                     , "Buy 140 Fighters, 200 Bombers and 10 Anti Aircraft Guns. \n" +

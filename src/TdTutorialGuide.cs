@@ -750,7 +750,7 @@ public class TdTutorialGuide : Singleton<TdTutorialGuide>
                 panel.gameObject.SetActive(true);
                 panel.SetNextButtonActive(true);
 
-                if (config.ClashState == TdTutorialClashState.Waiting)
+                if (config.ClashState == TdTutorialClashState.Before)
                 {
                     // WINs
                     if (config.Opponent == PlayerColor.Yellow)
@@ -768,8 +768,8 @@ public class TdTutorialGuide : Singleton<TdTutorialGuide>
                     }
 
                 }
-                else if (config.ClashState == TdTutorialClashState.Begin && config.Phase == TDPhase3.ClashPhase.MovingOut &&
-                         config.SubPhase == TDPhase3.ClashSubPhase.JustMovingOut && !config.ArtilerySubphasePart)
+                else if (config.ClashState == TdTutorialClashState.Begin && config.Phase == ClashPhase.Far &&
+                         config.SubPhase == ClashSubPhase.Fighters && !config.ArtilerySubphasePart)
                 {
 
                     // point fight
@@ -778,16 +778,16 @@ public class TdTutorialGuide : Singleton<TdTutorialGuide>
                     panel.PointerPosition(p3corner.PanelClash.transform.position, position);
                 }
 
-                else if (config.ClashState == TdTutorialClashState.ShowLost && config.Phase == TDPhase3.ClashPhase.MovingOut &&
-                         config.SubPhase == TDPhase3.ClashSubPhase.JustMovingOut && !config.ArtilerySubphasePart)
+                else if (config.ClashState == TdTutorialClashState.ShowLost && config.Phase == ClashPhase.Far &&
+                         config.SubPhase == ClashSubPhase.Fighters && !config.ArtilerySubphasePart)
                 {
                     // button lost
                     panel.SetPointerForTutorial(GuiTutorialPanel.PointerType.Arrow);
                     position = new Vector2(-0.87f, -2.00f);
                     panel.PointerPosition(p3corner.PanelClash.transform.position, position, new Vector2(90f, 0f));
                 }
-                else if (config.ClashState == TdTutorialClashState.ShowDestroyed && config.Phase == TDPhase3.ClashPhase.MovingOut &&
-                         config.SubPhase == TDPhase3.ClashSubPhase.JustMovingOut && !config.ArtilerySubphasePart)
+                else if (config.ClashState == TdTutorialClashState.ShowDestroyed && config.Phase == ClashPhase.Far &&
+                         config.SubPhase == ClashSubPhase.Fighters && !config.ArtilerySubphasePart)
                 {
                     // button destroyed
                     panel.SetPointerForTutorial(GuiTutorialPanel.PointerType.Arrow);

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Xml.Serialization;
-using ScrTowerDefenceSolo;
-using ScrTowerDefenceSolo.TdLib;
+using static ScrTowerDefenceSolo;
 using UnityEngine;
 
 #pragma warning  disable 0414

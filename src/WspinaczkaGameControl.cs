@@ -23,6 +23,7 @@ public class WspinaczkaGameControl : LorraTix {
     private int destensity;
 
     private float diffSegment;
+    private float lineY;
     [HideInInspector]
     public int[] player = new int[4];
     [HideInInspector]
@@ -146,6 +147,7 @@ public class WspinaczkaGameControl : LorraTix {
         // Spacing between neighbouring segments, taken from the first two children of studnia;
         // CreateSegment relies on it to stack recycled segments evenly.
         diffSegment = segment[1].transform.position.y - segment[0].transform.position.y;
+        lineY = segment[0].transform.position.y; // the players' line, where the lowest segment starts
         // Only segments 6 to 19 get colours at start, so the lowest six begin empty; at least 20
         // children are needed under studnia.
         for(int i = 6; i < 20; i++) {
@@ -351,6 +353,11 @@ public class WspinaczkaGameControl : LorraTix {
                 GoZero();
                 break;
         }
+
+        // The lowest segment is the players' row; one spacing below the line it leaves the well and
+        // goes back on top, and the next one becomes the row whose blocks the players answer.
+        if (segment[0].transform.position.y < lineY - diffSegment) { CleanSegment(segment[0]); CreateSegment(segment[0]); }
+        if (currentSegment == null || currentSegment.gameObject != segment[0]) { currentSegment = segment[0].GetComponent<WspinaczkaSegment>(); currentSegment.Show1(); for (int i = 0; i < 4; i++) { klocek[i] = currentSegment.kolor[i]; oldSegment[i] = null; } }
 
         SimpleAI();
         CPUHelp();
