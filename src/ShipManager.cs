@@ -3,8 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// The ShipRace table. It knows every seat's ship by number (shipID - 1, kept after sinking so the
-/// HUD can still show a wreck's health) and the ships still afloat, ordered with Ship.CompareTo
-/// (healthiest first).
+/// HUD can still show a wreck's health) and the ships still afloat, which it hands out ordered
+/// with Ship.CompareTo (healthiest first).
 /// </summary>
 public static class ShipManager
 {
@@ -25,12 +25,11 @@ public static class ShipManager
                 _afloat.Add(ship);
             }
         }
-        _afloat = Ordered(_afloat);
     }
 
     /// <summary>
-    /// An insertion sort with Ship.CompareTo: healthiest first, ships of equal health kept in
-    /// their order (CompareTo never answers 0, which List.Sort is not made for).
+    /// An insertion sort with Ship.CompareTo: healthiest first, ships of equal health in seat order
+    /// (CompareTo never answers 0, which List.Sort is not made for).
     /// </summary>
     static List<Ship> Ordered(List<Ship> ships)
     {
@@ -90,8 +89,7 @@ public static class ShipManager
     /// </summary>
     public static List<Ship> GetShips()
     {
-        _afloat = Ordered(_afloat);
-        return new List<Ship>(_afloat);
+        return Ordered(_afloat);
     }
 
     public static List<Ship> GetShipsOnTrack(int track)
