@@ -106,6 +106,7 @@ public class FlowerGameManager: LorraTix {
     }
 
     public void EndMazeRace() {
+        UpdatePoints();
         GameManager.EndMiniGame();
         GameManager.ShowWinner();
     }

@@ -19,9 +19,31 @@ public static class Program
   check <Screen>/<path>          click a tick box, e.g. 'check ScrPlayer/Red/CPU'
   name <Color> <text>            type a player's name
   avatar <Color> <AvatarType>    turn the circle to an avatar and press that player's Pick
+  edit <Property> <0..1>         scenario editor: open a row and drag its slider, e.g. 'edit PhaseDuration 0.75'
+  tap <object path>              touch a game object, e.g. a TD corner's ready button (see the TD view)
   wait <seconds>                 let the game run
+  wait phase <n>                 let the TD game run until its phase n (1 buying, 2 planning, 3 clash, 4 wave end)
   show                           print the screen again
-  help | quit";
+  help | quit
+Run 'dotnet run --project examples/Host TD' for the tower-defence version, e.g.:
+  start 1                                  (the home screen)
+  ScrHome OnPlay                           (players)
+  ScrPlayer OnPlay                         (how the game ends)
+  check ScrGameModeSelect/Modes/TimeLimit
+  slider ScrGameModeSelect/Value 0.25      (10 min)
+  ScrGameModeSelect OnNext                 (scenarios)
+  check ScrScenarioSelect/List/SpeedRun
+  slider ScrScenarioSelect/List/SpeedRun/Slider 1   (its custom copy)
+  ScrScenarioSelect OnEdit
+  edit PhaseDuration 0.75                  (60 s)
+  ScrScenarioEdit OnNext                   (kept as CustomSpeedrun; the TD game loads)
+  wait 5                                   (wave 1, phase 1: buying; the curtain opens)
+  tap TowerDefense scene/GuiCorners/CornerRed/Driver/Ready   (Red is ready)
+  wait phase 2                             (once the CPUs are ready too, or time is up: planning)
+  tap TowerDefense scene/GuiCorners/CornerRed/Driver/Ready
+  wait phase 4                             (after the clash: the wave's score board)
+  ScrScoreBoardTD OnContinue
+  wait phase 1                             (wave 2)";
 
 	/// <summary>Game time the loop runs after each command, so animations and loading finish.</summary>
 	const float SettleSeconds = 3f;
@@ -79,8 +101,15 @@ public static class Program
 			case "show":
 				return false;
 			case "wait":
-				PlayerLoop.RunSeconds(Parse(words[1]));
-				return false;
+				if (words[1] != "phase")
+				{
+					PlayerLoop.RunSeconds(Parse(words[1]));
+					return false;
+				}
+				int phase = int.Parse(words[2]);
+				if (!PlayerLoop.RunUntil(() => TowerDefense.GetPhase() == phase, 60 * 600))
+					Console.WriteLine("! no phase " + phase + " within 10 minutes");
+				return true;
 			case "start":
 				// StartScreen's two GUI buttons sit left and right of the screen's middle.
 				float x = Screen.width / 2 + (words.Length > 1 && words[1] == "2" ? 120 : -120);
@@ -97,6 +126,30 @@ public static class Program
 				ScrPlayerNameLabel name = Find("ScrPlayer/" + words[1] + "/Name").GetComponent<ScrPlayerNameLabel>();
 				name.MyInput.text = words.Length > 2 ? words[2] : "";
 				name.OnInputChanged();
+				return true;
+			case "edit":
+				ScrScenarioEdit.PropertiesTypes type = (ScrScenarioEdit.PropertiesTypes)Enum.Parse(
+					typeof(ScrScenarioEdit.PropertiesTypes), words[1], true);
+				foreach (ScenarioEditProperty row in LorraTix.scrScenarioEdit.properties)
+				{
+					if (row.Type == type)
+					{
+						// The row's button expands it; then its slider is dragged.
+						row.gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+						PlayerLoop.RunSeconds(0.5f);
+						row.Slider.sliderValue = Parse(words[2]);
+					}
+				}
+				return true;
+			case "tap":
+				GameObject touched = GameObject.Find(words[1] + (words.Length > 2 ? " " + words[2] : ""));
+				if (touched == null)
+					throw new ArgumentException("no object " + words[1]);
+				if (TdLocked())
+					throw new InvalidOperationException("the screen is locked: wait");
+				touched.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+				touched.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+				touched.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 				return true;
 			case "avatar":
 				GameObject corner = Find("ScrPlayer/" + words[1]);
@@ -180,7 +233,8 @@ public static class Program
 	}
 
 	/// <summary>
-	/// The screens that are up, each with its labels and the handlers of its buttons.
+	/// The screens that are up, each with its labels (a tick box's as [x] or [ ]) and the handlers
+	/// of its buttons; the scenario editor's rows as property: value; then the TD game, if one runs.
 	/// </summary>
 	static void Print()
 	{
@@ -200,20 +254,76 @@ public static class Program
 			foreach (UIButtonMessage button in screen.GetComponentsInChildren<UIButtonMessage>())
 			{
 				UIButton state = button.GetComponent<UIButton>();
-				if (state == null || state.isEnabled)
+				if ((state == null || state.isEnabled) && button.GetComponent<ScenarioEditProperty>() == null)
 					buttons.Add(PathOf(button.transform, screen.transform) + ":" + button.functionName);
 			}
 			foreach (UILabel label in screen.GetComponentsInChildren<UILabel>())
 			{
-				if (!string.IsNullOrEmpty(label.text) && label.transform.parent != null
-					&& label.transform.parent.GetComponent<UIButtonMessage>() == null)
-					Console.WriteLine("  " + PathOf(label.transform, screen.transform) + ": " + label.text.Replace("\n", " "));
+				Transform parent = label.transform.parent;
+				if (string.IsNullOrEmpty(label.text) || parent == null || parent.GetComponent<UIButtonMessage>() != null
+					|| InRow(label.transform))
+					continue;
+				UICheckbox box = parent.GetComponent<UICheckbox>();
+				string tick = box == null || label.name != "Label" ? "" : box.isChecked ? "[x] " : "[ ] ";
+				Console.WriteLine("  " + tick + PathOf(label.transform, screen.transform) + ": " + label.text.Replace("\n", " "));
+			}
+			foreach (ScenarioEditProperty row in screen.GetComponentsInChildren<ScenarioEditProperty>())
+			{
+				Console.WriteLine("  " + row.Type + ": " + row.StateText.text.Trim()
+					+ (row.Expand.activeSelf ? "   (" + row.Expand.transform.Find("Parameters").GetComponent<UILabel>().text.Trim() + ")" : ""));
+				if (buttons.Count > 0 && !buttons[buttons.Count - 1].StartsWith("edit"))
+					buttons.Add("edit <Property> <0..1>");
 			}
 			if (buttons.Count > 0)
 				Console.WriteLine("  buttons: " + string.Join("  ", buttons));
+			List<string> sliders = new List<string>();
+			foreach (UISlider slider in screen.GetComponentsInChildren<UISlider>())
+				if (!InRow(slider.transform))
+					sliders.Add(PathOf(slider.transform, screen.transform) + " " + slider.sliderValue.ToString("0.##", CultureInfo.InvariantCulture));
+			if (sliders.Count > 0)
+				Console.WriteLine("  sliders: " + string.Join("  ", sliders));
 		}
+		any |= PrintTowerDefense();
 		if (!any)
 			Console.WriteLine("(no screen is up)");
+	}
+
+	/// <summary>
+	/// The TD game as its corners show it: each player's name, coins, fuel and ready light.
+	/// </summary>
+	static bool PrintTowerDefense()
+	{
+		TowerDefense td = UnityEngine.Object.FindObjectOfType(typeof(TowerDefense)) as TowerDefense;
+		if (td == null || GameState.GetState() == null)
+			return false;
+		Console.WriteLine("[TowerDefense] wave " + GameState.GetState().GetWaveId() + ", phase " + TowerDefense.GetPhase()
+			+ (TowerDefense.IsFinished ? " (finished)" : TdLocked() ? " (screen locked)" : ""));
+		foreach (GuiCornerDrv driver in UnityEngine.Object.FindObjectsOfType(typeof(GuiCornerDrv)))
+		{
+			PlayerColor color = driver.Corner.Color;
+			bool human = TowerDefense.IsHumanPlayer(color);
+			Console.WriteLine("  " + color + " " + driver.NameLabel.text + (human ? "" : " (CPU)")
+				+ ": coins " + driver.CoinsNo.text + ", fuel " + driver.FuelNo.text + (driver.IsReady() ? ", ready" : "")
+				+ (human ? "   ready: tap " + PathOf(driver.ReadyButton.transform, null) : ""));
+		}
+		return true;
+	}
+
+	/// <summary>
+	/// Whether the TD wave curtain's collider (TowerDefense's screen lock) catches every touch.
+	/// </summary>
+	static bool TdLocked()
+	{
+		TdNextWaveCurtain curtain = UnityEngine.Object.FindObjectOfType(typeof(TdNextWaveCurtain)) as TdNextWaveCurtain;
+		return curtain != null && curtain.collider != null && curtain.collider.enabled;
+	}
+
+	static bool InRow(Transform t)
+	{
+		for (; t != null; t = t.parent)
+			if (t.GetComponent<ScenarioEditProperty>() != null)
+				return true;
+		return false;
 	}
 
 	static string PathOf(Transform t, Transform root)

@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// What the game's scenes hold, built in code (the scenes are not written as files): the bootstrap
-/// scene (level 0), the Main scene (level 1, "Main") and the prefabs of the in-game screens. Each
+/// scene (level 0), the Main scene (level 1, "Main"; with the TD menu screens in the TD version),
+/// the TD level ("TowerDefense", TowerDefenseScene) and the prefabs of the in-game screens. Each
 /// screen gets the child objects and components its code reads; art is a blank placeholder.
 /// A screen is built inactive and switched on once its fields are set, so its Awake sees them, as
 /// when a scene is loaded.
@@ -21,38 +22,16 @@ public static class Scenes
 		RegisterPrefabs();
 	}
 
-	/// <summary>
-	/// Builds a minigame's scene (by Minigame name) and tells whether it did; without one, a
-	/// placeholder map stands in for the minigame.
-	/// </summary>
-	public static Func<string, bool> MinigameLoader;
-
 	static void Load(string name, int index, bool additive)
 	{
 		if (index == 0 || name == "Bootstrap")
 			Bootstrap();
 		else if (index == 1 || index == 2 || name == "Main")
 			MainLevel();
-		else if (Enum.IsDefined(typeof(Minigame), name) && name != "TowerDefense"
-			&& (MinigameLoader == null || !MinigameLoader(name)))
-			PlaceholderMap();
-	}
-
-	/// <summary>
-	/// A map for a minigame whose scene is not built: its configuration and a stand-in that plays
-	/// a minigame's part (a pad press scores a point, the timer's end shows the winner).
-	/// </summary>
-	public static MapConfig PlaceholderMap()
-	{
-		GameObject go = Inactive("Map", null);
-		go.tag = "Map";
-		MapConfig config = go.AddComponent<MapConfig>();
-		config.RoundTime = 30;
-		config.ShortVersionRoundTime = 10;
-		config.padType = PadType.One;
-		go.AddComponent<PlaceholderMinigame>();
-		go.SetActive(true);
-		return config;
+		else if (name == "TowerDefense")
+			TowerDefenseScene.Build();
+		else if (Enum.IsDefined(typeof(Minigame), name) && !MinigameScenes.Build(name))
+			Debug.LogError("No scene for " + name);
 	}
 
 	/// <summary>
@@ -73,6 +52,7 @@ public static class Scenes
 		GameObject camGo = Inactive("CameraManager", null);
 		CameraManager cams = camGo.AddComponent<CameraManager>();
 		cams.mainCamera = Obj("Main Camera", camGo.transform).AddComponent<Camera>();
+		cams.mainCamera.gameObject.tag = "MainCamera";
 		cams.guiCamera = Obj("GUI Camera", camGo.transform).AddComponent<Camera>();
 		camGo.SetActive(true);
 
@@ -84,6 +64,13 @@ public static class Scenes
 		Options("Options");
 		Store();
 		About();
+		if (BuildSettings.Instance != null && BuildSettings.Instance.BuildVersion == BuildSettings.GameVersion.TD)
+		{
+			GameModeSelect();
+			ScenarioSelect();
+			ScenarioEdit();
+			TowerDefenseScene.BuildSoloCampaignScreens();
+		}
 
 		new GameObject("GameManager").AddComponent<GameManager>();
 	}
@@ -100,6 +87,7 @@ public static class Scenes
 		scr.circle.AddComponent<UITexture>();
 		scr.circle.AddComponent<TorrovanRotation>().circleSpeed = 20;
 		Anim(scr.circle, "CircleOn", "CircleOff", "CircleFullOn", "CircleFullOff");
+		scr.circle.AddComponent<AnimationExtras>();
 		scr.blackBG = Obj("BlackBG", go.transform);
 		scr.TDcircleSpeed = 10;
 		go.SetActive(true);
@@ -274,6 +262,110 @@ public static class Scenes
 		go.SetActive(true);
 	}
 
+	// ---------------------------------------------------------------- TD menu screens
+
+	/// <summary>
+	/// How the TD game ends: a radio group of conditions and the slider of the condition's value.
+	/// </summary>
+	static void GameModeSelect()
+	{
+		GameObject go = ScreenRoot("GameMode", "OptionsOn", "OptionsOff");
+		ScrGameModeSelect scr = go.AddComponent<ScrGameModeSelect>();
+		GameObject modes = Obj("Modes", go.transform);
+		foreach (string mode in Enum.GetNames(typeof(TdFinishCondition)))
+			Check(modes.transform, mode, go, "On" + mode);
+		GameObject value = Inactive("Value", go.transform);
+		scr.valueSlider = value.AddComponent<UISlider>();
+		scr.valueSlider.thumb = Obj("Thumb", value.transform).transform;
+		scr.valueSlider.eventReceiver = go;
+		value.SetActive(true);
+		scr.valueLabel = Label(go.transform, "ValueLabel", "");
+		Button(go, "Back", "OnBack", "BACK");
+		Button(go, "Next", "OnNext", "NEXT");
+		go.SetActive(true);
+	}
+
+	/// <summary>
+	/// The five scenarios (ScrScenarioSelect's list order), each a tick box of one radio group
+	/// with its description and a two-step slider: the preset (0) or the custom copy (1).
+	/// </summary>
+	static void ScenarioSelect()
+	{
+		GameObject go = ScreenRoot("TD_Setup", "OptionsOn", "OptionsOff");
+		GameObject list = Obj("List", go.transform);
+		UICheckBoxContainer container = list.AddComponent<UICheckBoxContainer>();
+		ScenarioType[] types = { ScenarioType.EasyComeEasyGo, ScenarioType.MathWizzard, ScenarioType.SpeedRun,
+			ScenarioType.BlackHole, ScenarioType.LawAndOrder };
+		container.CheckBoxes = new UICheckbox[types.Length];
+		for (int i = 0; i < types.Length; i++)
+		{
+			TdGameUserParams preset = ScenarioGenerator.CreateUserParams(types[i]);
+			string name = types[i] == ScenarioType.MathWizzard ? "MathWizard" : types[i].ToString();
+			UICheckbox box = Check(list.transform, name, go, "OnSelect" + name);
+			box.transform.Find("Label").GetComponent<UILabel>().text = preset.Name;
+			Label(box.transform, "Description", "phase " + preset.PhaseDuration + " s, "
+				+ preset.CoinsAtStart + " coins, " + preset.FuelAtStart + " fuel, minigames "
+				+ preset.MinigamesSelection).gameObject.SetActive(false);
+			GameObject sliderGo = Inactive("Slider", box.transform);
+			UISlider slider = sliderGo.AddComponent<UISlider>();
+			slider.numberOfSteps = 2;
+			slider.sliderValue = 0;
+			slider.eventReceiver = go;
+			Label(sliderGo.transform, "Caption", "PRESET | CUSTOM");
+			sliderGo.SetActive(true);
+			container.CheckBoxes[i] = box;
+		}
+		ScrScenarioSelect scr = go.AddComponent<ScrScenarioSelect>();
+		scr.EditButton = Button(go, "Edit", "OnEdit", "EDIT");
+		Button(go, "Back", "OnBack", "BACK");
+		Button(go, "Next", "OnNext", "PLAY");
+		go.SetActive(true);
+	}
+
+	/// <summary>
+	/// The scenario editor: a grid that gets a row per property from the "EmptyProp" prefab
+	/// (ScrScenarioEdit.CreateProps), and its buttons.
+	/// </summary>
+	static void ScenarioEdit()
+	{
+		GameObject go = ScreenRoot("TD_Edit", "OptionsOn", "OptionsOff");
+		GameObject grid = Obj("Grid", go.transform);
+		UIGrid layout = grid.AddComponent<UIGrid>();
+		layout.cellHeight = 100;
+		layout.maxPerLine = 1;
+		ScrScenarioEdit scr = go.AddComponent<ScrScenarioEdit>();
+		scr.Root = grid;
+		// No rows until its Awake makes them (on the TD version's first run).
+		scr.properties = new ScenarioEditProperty[0];
+		Button(go, "Back", "OnBack", "BACK");
+		Button(go, "Restart", "OnRestart", "DEFAULTS");
+		Button(go, "Next", "OnNext", "PLAY");
+		go.SetActive(true);
+	}
+
+	/// <summary>
+	/// A property row as ScenarioEditProperty.Setup reads it: title and state up front, the
+	/// expanded view ("Config") with the descriptions, the values and the slider.
+	/// </summary>
+	static void PropertyPrefab()
+	{
+		GameObject go = Resources.CreatePrefab("EmptyProp");
+		go.AddComponent<UIPanel>();
+		go.AddComponent<BoxCollider>();
+		ScenarioEditProperty prop = go.AddComponent<ScenarioEditProperty>();
+		GameObject info = Obj("Info", go.transform);
+		Label(info.transform, "Title", "");
+		prop.StateText = Label(info.transform, "State", "");
+		prop.StateBg = Obj("StateBg", info.transform).AddComponent<UISprite>();
+		GameObject config = Obj("Config", go.transform);
+		Label(config.transform, "ShortDesc", "");
+		Label(config.transform, "LongDesc", "");
+		Label(config.transform, "Parameters", "");
+		UISlider slider = Obj("Slider", config.transform).AddComponent<UISlider>();
+		slider.thumb = Obj("Thumb", slider.transform).transform;
+		slider.sliderValue = 0;
+	}
+
 	/// <summary>
 	/// A ULorraTixSlider with its draggable panel and the card prefab it clones.
 	/// </summary>
@@ -302,9 +394,13 @@ public static class Scenes
 		item.label = Label(card.transform, "Label", "");
 		item.checkbox = Obj("Check", card.transform).AddComponent<UICheckbox>();
 
+		// The rows of the scenario editor; the TD game's screens.
+		PropertyPrefab();
+		TowerDefenseScene.RegisterTdScreens();
+
 		// The screens a minigame runs under (LorraTix.GameScreens), each filled from its fields.
 		Prefab<ScrPads>("Pads");
-		Prefab<ScrTimer>("Timer", "TimerOn", "TimerOff");
+		Prefab<ScrTimer>("Timer", "TimerOn", "TimerOff").roundsSprite.gameObject.AddComponent<TweenScale>();
 		Prefab<ScrTutorial>("Tutorial", "TutorialOn", "TutorialOff");
 		ScrAdditionalUIContainer overlays = Prefab<ScrAdditionalUIContainer>("AdditionalUIContainer");
 		Anim(overlays.goObject, "Take 001");
@@ -315,9 +411,9 @@ public static class Scenes
 		Options("Options_in_game");
 
 		// The pads a map asks for (MapConfig.padType), with the handlers ScrPadsItem has.
-		Pad("PadOne", "OnPadOne");
-		Pad("PadTwo", "OnPadTwoL", "OnPadTwoR");
-		Pad("PadFour", "OnPadFourW", "OnPadFourS", "OnPadFourA", "OnPadFourD");
+		Pad("PadOne", new[] { "PadOne" }, "OnPadOne");
+		Pad("PadTwo", new[] { "PadTwo_Left", "PadTwo_Right" }, "OnPadTwoL", "OnPadTwoR");
+		Pad("PadFour", new[] { "W", "S", "A", "D" }, "OnPadFourW", "OnPadFourS", "OnPadFourA", "OnPadFourD");
 	}
 
 	static T Prefab<T>(string name, params string[] clips) where T : LorraTix
@@ -331,7 +427,7 @@ public static class Scenes
 		return screen;
 	}
 
-	static void Pad(string name, params string[] handlers)
+	static void Pad(string name, string[] buttons, params string[] handlers)
 	{
 		GameObject go = Resources.CreatePrefab("pads/" + name);
 		Pads pads = go.AddComponent<Pads>();
@@ -339,7 +435,7 @@ public static class Scenes
 		pads.textures = new UITexture[handlers.Length];
 		for (int i = 0; i < handlers.Length; i++)
 		{
-			pads.pads[i] = Button(go, handlers[i].Substring(5), handlers[i], handlers[i].Substring(5));
+			pads.pads[i] = Button(go, buttons[i], handlers[i], handlers[i].Substring(5));
 			pads.textures[i] = pads.pads[i].AddComponent<UITexture>();
 		}
 	}
@@ -513,29 +609,5 @@ public static class Scenes
 		Label(go.transform, "Label", name.ToUpper());
 		go.SetActive(true);
 		return box;
-	}
-}
-
-/// <summary>
-/// Plays a minigame's part on a placeholder map: the messages the framework sends to a map, and
-/// what a minigame does on them.
-/// </summary>
-public class PlaceholderMinigame : MonoBehaviour
-{
-	void StartIntro() { GameManager.StartPlaying(); }
-	void SkipIntro() { GameManager.StartPlaying(); }
-	void OnTouchOne0() { Score(PlayerColor.Red); }
-	void OnTouchOne1() { Score(PlayerColor.Blue); }
-	void OnTouchOne2() { Score(PlayerColor.Green); }
-	void OnTouchOne3() { Score(PlayerColor.Yellow); }
-
-	void Score(PlayerColor color)
-	{
-		LorraTix.gameManager.UpdateScoreForPlayer(color, PlayerManager.GetScoreForPlayer(PlayerManager.ScoreType.Diamonds, color) + 1);
-	}
-
-	void OnTimerEnd()
-	{
-		GameManager.ShowWinner();
 	}
 }

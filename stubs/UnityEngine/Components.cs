@@ -85,7 +85,7 @@ namespace UnityEngine
 	/// <summary>Keeps velocity; forces add to it (no simulation moves the body).</summary>
 	public class Rigidbody : Component
 	{
-		internal Vector3 angularVelocity;
+		public Vector3 angularVelocity { get; set; }
 
 		public Vector3 velocity { get; set; }
 		public bool isKinematic { get; set; }

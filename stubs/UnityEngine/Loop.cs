@@ -198,6 +198,7 @@ namespace UnityEngine
 			if (c is Transform) { g = c.go; c = null; }
 			if (g != null)
 			{
+				DisableTree(g);
 				foreach (Transform child in g.transform.children.ToArray()) DestroyNow(child.go);
 				foreach (Component k in g.components.ToArray()) if (!(k is Transform)) DestroyComponent(k);
 				g.transform.Attach(null);
@@ -208,6 +209,21 @@ namespace UnityEngine
 			if (c != null) { DestroyComponent(c); return; }
 			obj.destroyed = true;
 			Resources.Forget(obj);
+		}
+
+		/// <summary>Every script of a tree that goes gets OnDisable before any of its objects is gone.</summary>
+		static void DisableTree(GameObject g)
+		{
+			foreach (Component k in g.components.ToArray())
+			{
+				var mb = k as MonoBehaviour;
+				if (mb != null && mb.awoken && !mb.disabled && !mb.destroyed && mb.go.Running)
+				{
+					CallHook(mb, "OnDisable");
+					mb.disabled = true;
+				}
+			}
+			foreach (Transform child in g.transform.children.ToArray()) DisableTree(child.go);
 		}
 
 		static void DestroyComponent(Component c)

@@ -23,6 +23,7 @@ public class FrameworkTests : IDisposable
 	public void Dispose()
 	{
 		PlayerLoop.Reset();
+		ScrGameModeSelect.info = new TDGameRunInfo();
 		Application.levelLoader = null;
 		File.Delete(PlayerPrefs.filePath);
 	}
@@ -157,38 +158,98 @@ public class FrameworkTests : IDisposable
 		Assert.True(LorraTix.scrHome.IsActive);
 	}
 
-	[Fact]
-	public void CustomScenarioIsKeptAndLoadedAgain()
+	/// <summary>The TD version (set on the bootstrap's build settings before the pick), on to the scenario screen.</summary>
+	static void TdToScenarioSelect()
 	{
-		GameObject go = new GameObject("TD_Setup");
-		go.SetActive(false);
-		UICheckBoxContainer container = new GameObject("List").AddComponent<UICheckBoxContainer>();
-		container.transform.parent = go.transform;
-		UICheckbox box = new GameObject("Custom").AddComponent<UICheckbox>();
-		box.transform.parent = container.transform;
-		new GameObject("Slider").AddComponent<UISlider>().transform.parent = box.transform;
-		container.CheckBoxes = new[] { box };
-		ScrScenarioSelect select = go.AddComponent<ScrScenarioSelect>();
-		go.SetActive(true);
+		Application.LoadLevel(0);
+		PlayerLoop.Step();
+		BuildSettings.Instance.BuildVersion = BuildSettings.GameVersion.TD;
+		Input.FeedClick(Screen.width / 2 - 120, Screen.height / 2);
+		Settle();
+		Press(LorraTix.scrHome, "OnPlay");
+		Press(LorraTix.scrPlayer, "OnPlay");
+		Assert.True(LorraTix.scrGameModeSelect.IsActive);
+		Press(LorraTix.scrGameModeSelect, "OnNext");
+		Assert.True(LorraTix.scrScenarioSelect.IsActive);
+	}
 
-		TdGameUserParams mine = ScenarioGenerator.CreateUserParams(ScenarioType.SpeedRun);
-		mine.PhaseDuration = 45;
-		Serializer.Save("Custom" + mine.Name, mine);
-		ScrGameModeSelect.info.RunScenario = ScenarioGenerator.CreateUserParams(ScenarioType.SpeedRun);
+	static ScenarioEditProperty Row(ScrScenarioEdit.PropertiesTypes type)
+	{
+		return LorraTix.scrScenarioEdit.properties.Single(p => p.Type == type);
+	}
 
-		TdGameUserParams loaded = select.LoadCustomScenario();
-		Assert.Equal(45, loaded.PhaseDuration);
-		Assert.Equal(mine.MinigamesSelection, loaded.MinigamesSelection);
-		ScrGameModeSelect.info.RunScenario = ScenarioGenerator.CreateUserParams(ScenarioType.BlackHole);
-		Assert.Null(select.LoadCustomScenario());
+	/// <summary>A click on the row (it expands), then the drag of its slider.</summary>
+	static void EditRow(ScrScenarioEdit.PropertiesTypes type, float value)
+	{
+		Press(LorraTix.scrScenarioEdit, "Expand" + type);
+		Assert.True(Row(type).Expand.activeSelf);
+		Row(type).Slider.sliderValue = value;
 	}
 
 	[Fact]
-	public void MinigameRunsUnderPadsTimerAndWinScoreboard()
+	public void CustomScenarioIsEditedKeptAndLoadedAgain()
+	{
+		TdToScenarioSelect();
+		ScrScenarioSelect select = LorraTix.scrScenarioSelect;
+		Assert.Equal(ScenarioType.EasyComeEasyGo, ScrGameModeSelect.info.RunScenario.Scenario);
+
+		// The SpeedRun preset, then its custom copy (the slider's second step), then Edit.
+		Press(select.transform.Find("List/SpeedRun").GetComponent<UICheckbox>(), "OnClick");
+		Assert.Equal(ScenarioType.SpeedRun, ScrGameModeSelect.info.RunScenario.Scenario);
+		Assert.False(select.EditButton.activeSelf);
+		select.sliders[2].sliderValue = 1;
+		Assert.True(select.EditButton.activeSelf);
+		Press(select, "OnEdit");
+		Assert.True(LorraTix.scrScenarioEdit.IsActive);
+		Assert.Equal(13, LorraTix.scrScenarioEdit.properties.Length);
+		Assert.Equal("10 s", Row(ScrScenarioEdit.PropertiesTypes.PhaseDuration).StateText.text);
+
+		EditRow(ScrScenarioEdit.PropertiesTypes.PhaseDuration, 0.75f);
+		EditRow(ScrScenarioEdit.PropertiesTypes.CoinsAtStart, 1f);
+		Assert.Equal("60 s", Row(ScrScenarioEdit.PropertiesTypes.PhaseDuration).StateText.text);
+		Assert.Equal(99, ScrGameModeSelect.info.RunScenario.CoinsAtStart);
+
+		// Back keeps the edits as "Custom" + the scenario's name.
+		Press(LorraTix.scrScenarioEdit, "OnBack");
+		Assert.True(select.IsActive);
+		TdGameUserParams kept = Serializer.Load<TdGameUserParams>("CustomSpeedrun");
+		Assert.Equal(60, kept.PhaseDuration);
+		Assert.Equal(99, kept.CoinsAtStart);
+		Assert.Equal(ScenarioType.SpeedRun, kept.Scenario);
+		Assert.Equal(10, ScenarioGenerator.CreateUserParams(ScenarioType.SpeedRun).PhaseDuration);
+
+		// The next start: the choice comes back from PlayerPrefs, the editor loads the custom copy,
+		// and Next hands it to the build settings.
+		PlayerLoop.Reset();
+		Scenes.Install();
+		ScrGameModeSelect.info = new TDGameRunInfo();
+		TdToScenarioSelect();
+		select = LorraTix.scrScenarioSelect;
+		Assert.True(select.transform.Find("List/SpeedRun").GetComponent<UICheckbox>().isChecked);
+		Assert.Equal(1f, select.sliders[2].sliderValue);
+		Press(select, "OnEdit");
+		Assert.Equal(60, ScrGameModeSelect.info.RunScenario.PhaseDuration);
+		Assert.Equal("99", Row(ScrScenarioEdit.PropertiesTypes.CoinsAtStart).StateText.text);
+		Press(LorraTix.scrScenarioEdit, "OnNext");
+		Assert.Equal(60, BuildSettings.Instance.Phase1Duration);
+		Assert.Equal(99, BuildSettings.Instance.InitialCoins);
+
+		// No minigames in SpeedRun: the TD game starts on its scene with the custom coins.
+		Settle(5);
+		Assert.Equal(1, TowerDefense.GetPhase());
+		Assert.Equal(99, GameState.GetPlayerDefByColor(PlayerColor.Red).Coins);
+	}
+
+	[Fact]
+	public void MinigameRunsUnderPadsTimerPauseAndWinScoreboard()
 	{
 		HomeToGames();
-		LorraTix.scrGames.RoundSlider.sliderValue = 0;
-		Press(LorraTix.scrGames, "OnPlay");
+		ScrGames games = LorraTix.scrGames;
+		games.CustomCheckBox.isChecked = true;
+		foreach (ULorraTixSliderItem item in games.GameList.itemList)
+			item.checkbox.isChecked = item.Type == Minigame.Archery;
+		games.RoundSlider.sliderValue = 0;
+		Press(games, "OnPlay");
 		Assert.True(LorraTix.scrTutorial.IsActive);
 
 		Press(LorraTix.scrTutorial, "OnPlay");
@@ -196,13 +257,19 @@ public class FrameworkTests : IDisposable
 		Assert.False(LorraTix.scrTutorial.IsActive);
 		Assert.True(GameManager.IsMiniGameStarted());
 
-		ScrPadsItem red = LorraTix.scrPads.player[(int)PlayerColor.Red];
-		Press(red, "OnPadOne");
-		Press(red, "OnPadOne");
-		Assert.Equal("2", red.pointsLabel.text);
-		Assert.Equal(2, PlayerManager.GetScoreForPlayer(PlayerManager.ScoreType.Diamonds, PlayerColor.Red));
+		// the red pad reaches the minigame as OnTouchOne0: red's crossbow shoots
+		CrossbowController red = UnityEngine.Object.FindObjectsOfType(typeof(CrossbowController)).Cast<CrossbowController>().Single(c => c.color == PlayerColor.Red);
+		int arrows = red.arrowCount;
+		Press(LorraTix.scrPads.player[(int)PlayerColor.Red], "OnPadOne");
+		Assert.Equal(arrows - 1, red.arrowCount);
 
-		Settle(LorraTix.gameManager.mapConfig.RoundTime + 6);
+		Press(LorraTix.scrTimer, "OnPause");
+		Assert.True(GameManager.IsPaused());
+		Assert.True(LorraTix.scrScoreBoardPause.IsActive);
+		Press(LorraTix.scrScoreBoardPause, "OnResume");
+		Assert.False(GameManager.IsPaused());
+
+		Settle(LorraTix.gameManager.mapConfig.RoundTime + 10);
 		Assert.True(GameManager.IsMiniGameFinished());
 		Assert.True(LorraTix.scrScoreBoardWin.IsActive);
 	}

@@ -6,8 +6,9 @@ using Xunit;
 using static MinigameScene;
 
 /// <summary>
-/// The six minigames of issue 7, each from "Init" to ShowWinner: the test builds the objects the
-/// minigame's scene holds, the framework starts it, the pads play it; then the scoring rules.
+/// The six minigames of issue 7, each from "Init" to ShowWinner: the framework loads the minigame's
+/// scene (examples/Host/MinigameScenes.cs) and starts it, the pads play it, the test plays the
+/// physics engine's part; then the scoring rules.
 /// </summary>
 public class MinigameTests : IDisposable
 {
@@ -17,47 +18,10 @@ public class MinigameTests : IDisposable
 
 	// ---------------------------------------------------------------- Fishing
 
-	static GameObject FishingScene()
-	{
-		GameObject map = Map(60);
-		map.GetComponent<MapConfig>().roundsCount = MapConfig.RoundCount.Ten;
-		Obj("CamPosition");
-		TextPrefab("oTXTanimBest"); TextPrefab("oTXTanimOk"); TextPrefab("oTXTanimOK"); TextPrefab("oTXTanimFail");
-		PointsPrefab("prTXT_RoundNums");
-		PointsPrefab("prTXTpoints_Fishing");
-
-		GameObject bobberGo = Obj("o_BobberParent");
-		bobberGo.SetActive(false);
-		Bobber bobber = bobberGo.AddComponent<Bobber>();
-		bobber.bobberMesh = Obj("bobber", bobberGo.transform, "bobber_idle", "bobber_take", "bobber_wyplywa");
-		bobber.sharkMesh = Obj("shark", bobberGo.transform, "Shark_bite", "Shark_hide");
-		bobber.sharkFin = Obj("fin", bobberGo.transform, "fullLoop");
-		bobber.WaterSurfaceSplash = Obj("splash", bobberGo.transform).AddComponent<ParticleEmitter>();
-		bobber.WaterFountain = Obj("fountain", bobberGo.transform).AddComponent<ParticleEmitter>();
-		bobber.Bubbles = Obj("bubbles", bobberGo.transform).AddComponent<ParticleSystem>();
-
-		FishingGameControl control = map.AddComponent<FishingGameControl>();
-		control.wedki = new GameObject[4];
-		control.rybki = new GameObject[4];
-		control.rybkiSkala = new GameObject[4];
-		control.txtSpots = new Transform[4];
-		for (int i = 0; i < 4; i++)
-		{
-			control.wedki[i] = Obj("wedka" + i, null, "Rod_Idle", "Rod_Take", "Rod_Jump", "Rod_Break", "Rod_BreakBack", "Rod_Fail");
-			Shown("tRod", Obj("o_Wedka", control.wedki[i].transform).transform);
-			control.rybki[i] = Obj("rybka" + i);
-			control.rybkiSkala[i] = Obj("rybkaSkala" + i);
-			control.txtSpots[i] = Obj("txt" + i).transform;
-		}
-		map.SetActive(true);
-		bobberGo.SetActive(true);
-		return map;
-	}
-
 	[Fact]
 	public void FishingRoundsScoreByCatchOrderAndSharkRoundsPunishPulling()
 	{
-		FishingGameControl game = Start(Minigame.Fishing, FishingScene).GetComponent<FishingGameControl>();
+		FishingGameControl game = Start(Minigame.Fishing).GetComponent<FishingGameControl>();
 		Bobber bobber = UnityEngine.Object.FindObjectOfType<Bobber>();
 		Assert.Equal(10, game.iloscRund);
 		int[] expected = new int[4];
@@ -110,60 +74,6 @@ public class MinigameTests : IDisposable
 
 	// ---------------------------------------------------------------- Octopus
 
-	static GameObject OctopusScene()
-	{
-		GameObject map = Map(60);
-		map.GetComponent<MapConfig>().roundsCount = MapConfig.RoundCount.Ten;
-		map.GetComponent<MapConfig>().padType = PadType.Four;
-		map.AddComponent<AudioSource>();
-		Obj("CamPosition");
-		Obj("RollDiceSound").AddComponent<AudioSource>();
-		Obj("SplashSound").AddComponent<AudioSource>();
-		ArrowsGameController c = map.AddComponent<ArrowsGameController>();
-		c.arms = new Transform[8];
-		c.armAnim = new Animation[8];
-		c.dummyDices = new Transform[8];
-		c.istanceDices = new Transform[8];
-		for (int i = 0; i < 8; i++)
-		{
-			GameObject arm = Obj("arm" + i);
-			c.armAnim[i] = Anim(arm, "arm_idle", "show_box");
-			Transform t = arm.transform;
-			foreach (string part in "OSMIOR_Ramie/joint12/joint2/joint3/joint4/joint5/joint6/diceSpot".Split('/'))
-				t = Obj(part, t).transform;
-			c.arms[i] = arm.transform;
-			GameObject dice = Resources.CreatePrefab("dice" + i);
-			dice.tag = "Dice";
-			Anim(dice, "krecenie");
-			c.dummyDices[i] = dice.transform;
-		}
-		c.players = new ArrowsPlayerControl[4];
-		for (int i = 0; i < 4; i++)
-		{
-			c.players[i] = Obj("seat" + i).AddComponent<ArrowsPlayerControl>();
-			c.players[i].fireworksOrigin = Obj("origin", c.players[i].transform).transform;
-		}
-		c.TextObj = PointsPrefab("octopusPoints").gameObject;
-		c.greatAnswerText = TextPrefab("best");
-		Obj("oTXTanimBest", c.greatAnswerText.transform, "animOut");
-		c.goodAnswerText1 = TextPrefab("ok");
-		c.wrongAnswerText1 = TextPrefab("wrong");
-		c.splashParticles = TextPrefab("splash");
-		c.finishAnimOcto = Obj("octopus", null, "intro", "skok", "finloop");
-		c.toHideOcto = Obj("octopusHidden");
-		foreach (string source in new[] { "woda", "krecenie", "plusk", "intro", "outro", "napisyOut", "pauza" })
-			typeof(ArrowsGameController).GetField(source).SetValue(c, Obj(source).AddComponent<AudioSource>());
-		for (int r = 0; r < 10; r++)
-		{
-			c.armsCountTable[r] = 2;
-			c.diceWaitTimeTable[r] = 1;
-			c.answerWaitTimeTable[r] = 3;
-			c.goodAnswersCountTable[r] = 1;
-		}
-		map.SetActive(true);
-		return map;
-	}
-
 	static readonly string[] FourPad = { "OnPadFourD", "OnPadFourS", "OnPadFourA", "OnPadFourW" };   // Right, Down, Left, Up
 
 	/// <summary>A seat answers an absolute direction (0 Right .. 3 Up) on its own, turned pad.</summary>
@@ -176,7 +86,7 @@ public class MinigameTests : IDisposable
 	[Fact]
 	public void OctopusTenRoundsRankTheFastestCorrectAnswers()
 	{
-		ArrowsGameController game = Start(Minigame.Octopus, OctopusScene).GetComponent<ArrowsGameController>();
+		ArrowsGameController game = Start(Minigame.Octopus).GetComponent<ArrowsGameController>();
 		System.Reflection.BindingFlags priv = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
 		Func<bool> canClick = () => (bool)typeof(ArrowsGameController).GetField("canClick", priv).GetValue(game);
 		Func<int> round = () => (int)typeof(ArrowsGameController).GetField("currentRound", priv).GetValue(game);
@@ -211,59 +121,12 @@ public class MinigameTests : IDisposable
 
 	// ---------------------------------------------------------------- EscapeTheWell
 
-	static Texture2D[] Textures(string name)
-	{
-		return Enumerable.Range(0, 4).Select(i => (Texture2D)Resources.Load(name + i, typeof(Texture2D))).ToArray();
-	}
-
-	static GameObject WellScene()
-	{
-		GameObject map = Map(120);
-		map.GetComponent<MapConfig>().padType = PadType.Four;
-		map.AddComponent<AudioSource>();
-		WspinaczkaGameControl c = map.AddComponent<WspinaczkaGameControl>();
-		c.camPos2 = Obj("camPos2");
-		c.camPos = Obj("camPos");
-		c.camPos.transform.position = new Vector3(0, 5, 0);
-		c.stoneSound = Obj("stone").AddComponent<AudioSource>();
-		c.buttonSound = Enumerable.Range(0, 4).Select(i => Obj("button" + i).AddComponent<AudioSource>()).ToArray();
-		c.answerSound = Enumerable.Range(0, 4).Select(i => Obj("answer" + i).AddComponent<AudioSource>()).ToArray();
-		c.answerSounds = Enumerable.Range(0, 3).Select(i => (AudioClip)Resources.Load("answer" + i, typeof(AudioClip))).ToArray();
-		c.serce = Obj("serce");
-		c.slonce = Obj("slonce", null, "slonce").AddComponent<SlonceController>();
-		SpeedState band = new SpeedState { startSpeed = 0, endSpeed = 100, time = 0.5f };
-		c.states = new[] { new CurrentState { endState = 3, speedState = new[] { band } },
-			new CurrentState { endState = 4, speedState = new[] { band } }, new CurrentState { endState = 5, speedState = new[] { band } } };
-		Resources.CreatePrefab("BlokGlow").AddComponent<MeshRenderer>();
-		c.studnia = Obj("studnia");
-		c.studnia.SetActive(false);
-		for (int i = 0; i < 20; i++)
-		{
-			GameObject seg = Obj("segment" + i, c.studnia.transform);
-			seg.transform.position = new Vector3(0, 3 * i, 0);
-			WspinaczkaSegment s = seg.AddComponent<WspinaczkaSegment>();
-			GameObject[][] sides = new GameObject[4][];
-			for (int p = 0; p < 4; p++)
-				sides[p] = new[] { Obj("L" + p, seg.transform), Obj("R" + p, seg.transform) };
-			foreach (GameObject side in sides.SelectMany(x => x))
-				Shown("block", side.transform);
-			s.p1 = sides[0]; s.p2 = sides[1]; s.p3 = sides[2]; s.p4 = sides[3];
-			s.n1 = Textures("n1"); s.n2 = Textures("n2"); s.n3 = Textures("n3"); s.n4 = Textures("n4");
-			s.g1 = Textures("g1"); s.g2 = Textures("g2"); s.g3 = Textures("g3"); s.g4 = Textures("g4");
-			s.fail = Textures("fail");
-			s.normal = Textures("normal")[0];
-		}
-		map.SetActive(true);
-		c.studnia.SetActive(true);
-		return map;
-	}
-
 	static readonly string[] WellKey = { "OnPadFourD", "OnPadFourA", "OnPadFourW", "OnPadFourS" };   // answers 0..3
 
 	[Fact]
 	public void EscapeTheWellScrollsShowsBlocksAndChecksTheKeys()
 	{
-		WspinaczkaGameControl game = Start(Minigame.EscapeTheWell, WellScene).GetComponent<WspinaczkaGameControl>();
+		WspinaczkaGameControl game = Start(Minigame.EscapeTheWell).GetComponent<WspinaczkaGameControl>();
 		Assert.True(GameManager.IsMiniGameStarted());
 		HashSet<GameObject> seen = new HashSet<GameObject>();
 		int blocks = 0;
@@ -293,18 +156,227 @@ public class MinigameTests : IDisposable
 		Assert.Equal(0, PlayerLoop.ExceptionCount);
 	}
 
+	// ---------------------------------------------------------------- Archery
+
+	/// <summary>A seat's loaded arrow (not the dummy shown while reloading).</summary>
+	static ArrowScript LoadedArrow(CrossbowController bow)
+	{
+		Assert.True(PlayerLoop.RunUntil(() => bow.ArrowReady, 600));
+		PlayerLoop.Step();
+		return bow.GetComponentsInChildren<ArrowScript>().Single(a => a.transform.parent == bow.transform && a.cbc != null && !a.IsDestroyed);
+	}
+
+	/// <summary>The physics engine's part: the arrow enters a ring of the target and sticks there; the ray behind it finds the ring.</summary>
+	static void HitRing(CrossbowGameControl game, ArrowScript arrow, string ring)
+	{
+		Collider ringCollider = game.target.Find("tarcza0/colliders/" + ring).GetComponent<Collider>();
+		Collision contact = new Collision(ringCollider.gameObject, new ContactPoint(arrow.collider, ringCollider));
+		Physics.raycastHandler = (origin, dir, max) => new RaycastHit(ringCollider, origin, 0.2f);
+		arrow.gameObject.SendMessage("OnCollisionEnter", contact, SendMessageOptions.DontRequireReceiver);
+		arrow.gameObject.SendMessage("OnCollisionStay", contact, SendMessageOptions.DontRequireReceiver);
+		Physics.raycastHandler = null;
+	}
+
+	[Fact]
+	public void ArcheryArrowsScoreByRingUntilTheyRunOut()
+	{
+		CrossbowGameControl game = Start(Minigame.Archery).GetComponent<CrossbowGameControl>();
+		Assert.True(PlayerLoop.RunUntil(() => !game.cannotPlay, 2000, 0.05f));
+		// rings 6, 7, 8, 9, 10 give 6, 7, 8, 9, 20 (no ring twice in a row: no chain bonus)
+		string[][] rings = { new[] { "t10", "t9", "t8" }, new[] { "t6", "t7", "t8" }, new[] { "t9", "t7", "t6" }, new[] { "t8", "t6", "t7" } };
+		for (int shot = 0; shot < 3; shot++)
+			for (int seat = 0; seat < 4; seat++)
+			{
+				CrossbowController bow = game.players[seat].GetComponent<CrossbowController>();
+				ArrowScript arrow = LoadedArrow(bow);
+				Pad((PlayerColor)seat);
+				Assert.False(bow.ArrowReady);
+				Assert.Equal(2 - shot, bow.arrowCount);
+				HitRing(game, arrow, rings[seat][shot]);
+			}
+		Assert.True(PlayerLoop.RunUntil(() => LorraTix.scrScoreBoardWin.IsActive, 3000, 0.05f));
+
+		Assert.True(game.players.All(p => p.GetComponent<CrossbowController>().CrossbowInactive));
+		Assert.Equal(new[] { 37, 21, 22, 21 }, game.players.Select(p => p.GetComponent<CrossbowController>().hitPoints));
+		Assert.Equal(new[] { 37, 21, 22, 21 }, Scores());
+		Assert.Equal(new[] { true, false, false, false }, Winners());
+		Assert.Equal(0f, game.GetRotationSpeed());
+		Assert.Equal(0, PlayerLoop.ExceptionCount);
+	}
+
+	// ---------------------------------------------------------------- Snailball
+
+	/// <summary>A seat holds its pad to charge the spring and lets go: its ball is launched.</summary>
+	static MGSnailballBowl Launch(MGSnailballGameControl game, PlayerColor seat, float hold)
+	{
+		MGSnailballGameControl.player p = game.Player[(int)seat];
+		Assert.True(PlayerLoop.RunUntil(() => p.CanShoot && p.BallControl != null, 600));
+		MGSnailballBowl ball = p.BallControl;
+		Hold(seat, "PadOne", hold);
+		Assert.NotEqual(Vector3.zero, ball.rigidbody.velocity);
+		PlayerLoop.Step();
+		return ball;
+	}
+
+	/// <summary>The physics engine's part: the ball rolls up its lane through the zones' portals and comes to rest.</summary>
+	static void RollTo(MGSnailballBowl ball, PlayerColor seat, int zone)
+	{
+		ball.transform.position += new Vector3(0f, 0f, 10f + zone);
+		for (int z = 1; z <= zone; z++)
+			Through(ball, "portal_" + z + "p" + ((int)seat + 1));
+		Rest(ball.rigidbody);
+		PlayerLoop.RunFrames(3);
+	}
+
+	[Fact]
+	public void SnailballBallsAtRestScoreTheirZoneAndTheGameEndsWhenAllAreOut()
+	{
+		MGSnailballGameControl game = Start(Minigame.Snailball).GetComponent<MGSnailballGameControl>();
+		Assert.True(PlayerLoop.RunUntil(GameManager.IsMiniGameStarted, 2000, 0.05f));
+		Assert.All(game.Player, p => Assert.Equal(2, p.ballCount));
+		int[][] zones = { new[] { 9, 5 }, new[] { 3, 1 }, new[] { 6, 7 }, new[] { 4, 0 } };   // 25+6, 3+1, 8+10, 4+0
+		List<MGSnailballBowl> balls = new List<MGSnailballBowl>();
+		for (int shot = 0; shot < 2; shot++)
+			for (int seat = 0; seat < 4; seat++)
+			{
+				MGSnailballBowl ball = Launch(game, (PlayerColor)seat, 0.5f);
+				RollTo(ball, (PlayerColor)seat, zones[seat][shot]);
+				balls.Add(ball);
+			}
+		Assert.Equal(new[] { 31, 4, 18, 4 }, Scores());
+
+		// The last ball is out: the dragon draws the balls home (the test brings them to the finish and to rest).
+		Assert.True(PlayerLoop.RunUntil(GameManager.IsMiniGameFinished, 600));
+		PlayerLoop.Step();
+		foreach (MGSnailballBowl ball in balls)
+		{
+			Through(ball, "finish");
+			PlayerLoop.Step();
+			Rest(ball.rigidbody);
+		}
+		Assert.True(PlayerLoop.RunUntil(() => LorraTix.scrScoreBoardWin.IsActive, 3000, 0.05f));
+
+		Assert.Equal(new[] { 31, 4, 18, 4 }, game.Player.Select(p => p.Score));
+		Assert.Equal(new[] { 31, 4, 18, 4 }, Scores());
+		Assert.Equal(new[] { true, false, false, false }, Winners());
+		Assert.Equal(0, PlayerLoop.ExceptionCount);
+	}
+
+	[Fact]
+	public void SnailballHoldSetsTheForceOwnPortalsCountAndTheDragonTakesAnEatenBallsPoints()
+	{
+		MGSnailballGameControl game = Start(Minigame.Snailball).GetComponent<MGSnailballGameControl>();
+		Assert.True(PlayerLoop.RunUntil(GameManager.IsMiniGameStarted, 2000, 0.05f));
+		MGSnailballBowl red = Launch(game, PlayerColor.Red, 0.25f);
+		MGSnailballBowl blue = Launch(game, PlayerColor.Blue, 0.75f);
+		// the spring charges over its sound (1 s) to 15000: three times the hold, three times the speed
+		Assert.InRange(blue.rigidbody.velocity.magnitude / red.rigidbody.velocity.magnitude, 2.6f, 3.4f);
+		Assert.Equal(1, game.Player[0].ballCount);
+		// a press during the reload does not charge
+		game.OnPressPadOne(0);
+		Assert.False(game.Player[0].IsPressed);
+
+		// Red's ball rolls through Blue's zone-4 portal and its own zone 2: it scores zone 2.
+		Through(red, "portal_4p2");
+		RollTo(red, PlayerColor.Red, 2);
+		Assert.Equal(2, game.Player[0].Score);
+		// Knocked on into the dragon's mouth, the ball gives its points back.
+		Through(red, "finish");
+		Assert.Equal(0, game.Player[0].Score);
+		Assert.Equal(0, Score(PlayerColor.Red));
+		PlayerLoop.RunSeconds(2f);
+		Assert.True(red == null);
+		Assert.Equal(0, PlayerLoop.ExceptionCount);
+	}
+
+	// ---------------------------------------------------------------- MazeRace
+
+	[Fact]
+	public void MazeRaceTapsDriveTheLightsHomeAndFinishersScoreByOrder()
+	{
+		FlowerGameManager game = Start(Minigame.MazeRace).GetComponent<FlowerGameManager>();
+		Assert.True(PlayerLoop.RunUntil(GameManager.IsMiniGameStarted, 2000, 0.05f));
+		// One light after the other races home, tapping as its ring is nearly full.
+		for (int seat = 0; seat < 4; seat++)
+		{
+			FlowerPlayer light = game.player[seat];
+			for (int taps = 0; !light.isFinished && taps < 10; taps++)
+			{
+				PlayerLoop.RunSeconds(0.85f);
+				Pad((PlayerColor)seat);
+			}
+			Assert.True(PlayerLoop.RunUntil(() => light.isFinished, 300));
+		}
+		Assert.True(PlayerLoop.RunUntil(() => LorraTix.scrScoreBoardWin.IsActive, 3000, 0.05f));
+
+		Assert.Equal(new[] { 400, 300, 200, 100 }, game.player.Select(p => p.points));
+		Assert.Equal(new[] { 400, 300, 200, 100 }, Scores());
+		Assert.Equal(new[] { true, false, false, false }, Winners());
+		Assert.True(game.flower.particles.enableEmission);
+		Assert.Equal(0, PlayerLoop.ExceptionCount);
+	}
+
+	[Fact]
+	public void MazeRaceTapSpeedFollowsTheRingSizeAndAtTimeUpTheUnfinishedKeepTheirProgress()
+	{
+		FlowerGameManager game = Start(Minigame.MazeRace).GetComponent<FlowerGameManager>();
+		Assert.True(PlayerLoop.RunUntil(GameManager.IsMiniGameStarted, 2000, 0.05f));
+		FlowerPlayer red = game.player[0];
+		System.Reflection.FieldInfo size = typeof(FlowerPlayer).GetField("size", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+		Func<string, bool> label = name => red.txtFlower.transform.FindChild(name).renderer.enabled;
+		// speed = size² × 0.003; the rating by size: OK above 105, GREAT from 140, PERFECT from 170
+		foreach (var tap in new[] { new { size = 120f, rating = "OK" }, new { size = 150f, rating = "GREAT" }, new { size = 180f, rating = "PERFECT" } })
+		{
+			size.SetValue(red, tap.size);
+			red.OnPress();
+			Assert.Equal(tap.size * tap.size * 0.003f, Field<float>(red, "speed"), 3);
+			Assert.Equal(new[] { "OK", "GREAT", "PERFECT" }.Select(r => r == tap.rating), new[] { "OK", "GREAT", "PERFECT" }.Select(label));
+			Assert.Equal(0f, Field<float>(red, "size"));
+		}
+		// a tap at size 50 or less neither rates nor changes the speed
+		size.SetValue(red, 50f);
+		red.OnPress();
+		Assert.Equal(180f * 180f * 0.003f, Field<float>(red, "speed"), 3);
+		Assert.False(label("PERFECT"));
+
+		// Red moves on, the others stay; at time up nobody is in: the progress counts.
+		PlayerLoop.RunSeconds(1f);
+		Assert.True(red.points > 0 && red.points < 100);
+		Assert.True(PlayerLoop.RunUntil(() => LorraTix.scrScoreBoardWin.IsActive, 3000, 0.05f));
+		Assert.False(red.isFinished);
+		Assert.Equal(new[] { red.points, 0, 0, 0 }, Scores());
+		Assert.Equal(new[] { true, false, false, false }, Winners());
+		Assert.False(red.GetComponent<Light>().enabled);
+		Assert.Equal(0, PlayerLoop.ExceptionCount);
+	}
+
 	// ---------------------------------------------------------------- rules
 
 	[Fact]
 	public void PointsTextShowsSignAndDigitsTensFirst()
 	{
-		PointsTXT txt = ((GameObject)UnityEngine.Object.Instantiate(PointsPrefab("points").gameObject)).GetComponent<PointsTXT>();
+		PointsTXT txt = ((GameObject)UnityEngine.Object.Instantiate(MinigameScenes.PointsPrefab("points").gameObject)).GetComponent<PointsTXT>();
 		txt.PokazMinus();
 		txt.pokazWynik(2, 4, 7, 0);
 		Assert.Equal("-47", Shown(txt));
 		txt.PokazPlus();
 		txt.pokazWynik(1, 3, 0, 0);
 		Assert.Equal("+3", Shown(txt));
+	}
+
+	[Fact]
+	public void RingPointsGrowWithTheHitChainAndTheFastTarget()
+	{
+		CrossbowGameControl game = Start(Minigame.Archery).GetComponent<CrossbowGameControl>();
+		Assert.True(PlayerLoop.RunUntil(() => !game.cannotPlay, 2000, 0.05f));
+		ArrowScript arrow = LoadedArrow(game.players[0].GetComponent<CrossbowController>());
+		System.Reflection.MethodInfo calculate = typeof(ArrowScript).GetMethod("CalculatePointsForPlayer", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+		Func<int[], int[]> points = targets => targets.Select(t => (int)calculate.Invoke(arrow, new object[] { t })).ToArray();
+		// ring 8 (target 2) three times: +half its value a repeat; ring 7 breaks the chain, its repeat 10.5 truncates to 10
+		Assert.Equal(new[] { 8, 12, 16, 7, 10 }, points(new[] { 2, 2, 2, 1, 1 }));
+		// at speed 60 or more all is 1.5 times; a chain gives at most 99 over the ring's value
+		game.target.GetComponent<testRotacja>().rotacjaMult = 60f;
+		Assert.Equal(new[] { 9, 30, 45, 60, 75, 90, 105, 119 }, points(new[] { 0, 4, 4, 4, 4, 4, 4, 4 }));
 	}
 
 	[Fact]

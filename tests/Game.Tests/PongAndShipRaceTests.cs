@@ -6,8 +6,8 @@ using Xunit;
 
 /// <summary>
 /// CirclePong and ShipRace (issue 8) through their real controllers: the game runs from the home
-/// screen into the minigame (scenes of examples/Host/Scenes.cs, the minigame's scene built here as
-/// the scene holds it), the tests send what the pads and the physics engine would.
+/// screen into the minigame (scenes of examples/Host/Scenes.cs and MinigameScenes.cs), the tests
+/// send what the pads and the physics engine would.
 /// </summary>
 public class PongAndShipRaceTests : IDisposable
 {
@@ -21,7 +21,6 @@ public class PongAndShipRaceTests : IDisposable
 		PlayerPrefs.filePath = Path.Combine(Path.GetTempPath(), "pong-ship-tests-" + Guid.NewGuid() + ".txt");
 		PlayerPrefs.DeleteAll();
 		Scenes.Install();
-		Scenes.MinigameLoader = name => name == "CirclePong" ? BuildPong() : name == "ShipRace" && BuildShipRace();
 	}
 
 	public void Dispose()
@@ -29,7 +28,6 @@ public class PongAndShipRaceTests : IDisposable
 		PlayerLoop.rethrowExceptions = false;
 		PlayerLoop.Reset();
 		Time.timeScale = 1f;
-		Scenes.MinigameLoader = null;
 		Application.levelLoader = null;
 		File.Delete(PlayerPrefs.filePath);
 	}
@@ -71,69 +69,12 @@ public class PongAndShipRaceTests : IDisposable
 		PlayerLoop.RunSeconds(3f);
 	}
 
-	static GameObject Child(GameObject parent, string name)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		return go;
-	}
-
 	static GameObject Map()
 	{
 		return GameObject.FindGameObjectWithTag("Map");
 	}
 
 	// ------------------------------------------------------------ CirclePong
-
-	static bool BuildPong()
-	{
-		Resources.CreatePrefab("oSerceFail");
-		GameObject ball = Resources.CreatePrefab("PongBall");
-		ball.AddComponent<Rigidbody>();
-		ball.AddComponent<BoxCollider>();
-		ball.AddComponent<PongBallControl>();
-		GameObject powerUp = Resources.CreatePrefab("PowerUp");
-		powerUp.AddComponent<BoxCollider>();
-
-		GameObject map = new GameObject("_MAP");
-		map.SetActive(false);
-		map.tag = "Map";
-		MapConfig config = map.AddComponent<MapConfig>();
-		config.padType = PadType.Two;
-		config.buttonType = MapConfig.ButtonType.Repeat;
-		config.startItems = config.shortVersionStartItems = config.debugVersionStartItems = 3;
-		map.AddComponent<MultiPongConfig>();
-		MGMultiPongGameControl pong = map.AddComponent<MGMultiPongGameControl>();
-		pong.ball = ball;
-		pong.powerUps.Add(powerUp);
-		pong.player = new PaddleControl[4];
-		pong.walls = new GameObject[4];
-		pong.PlayerSpotGlow = new ParticleSystem[4];
-		for (int i = 0; i < 4; i++)
-		{
-			// The paddle turns round the middle; its mesh sits on the ring in the quarter's middle.
-			GameObject paddle = Child(map, "Paddle" + (PlayerColor)i);
-			pong.player[i] = paddle.AddComponent<PaddleControl>();
-			GameObject mesh = Child(paddle, "Mesh");
-			mesh.transform.position = PongBallControl.DirectionOf(((i + 1) % 4) * 90f + 45f) * 10f;
-			mesh.AddComponent<MeshRenderer>();
-			mesh.AddComponent<MeshCollider>();
-			mesh.AddComponent<ParticleSystem>();
-			pong.walls[i] = Child(map, "Wall" + (PlayerColor)i);
-			pong.walls[i].SetActive(false);
-			pong.PlayerSpotGlow[i] = Child(map, "Glow" + (PlayerColor)i).AddComponent<ParticleSystem>();
-		}
-		GameObject grid = Child(map, "SpawnGrid");
-		pong.spawnGrid = grid.transform;
-		for (int i = 0; i < 4; i++)
-			Child(grid, "Point" + i).transform.position = new Vector3(i % 2 == 0 ? -3 : 3, 0, i < 2 ? -3 : 3);
-		pong.fog = Child(map, "Fog");
-		pong.fog.SetActive(false);
-		pong._light = new[] { Child(map, "Light").AddComponent<Light>() };
-		pong.wallsColliders = Child(map, "WallsColliders");
-		map.SetActive(true);
-		return true;
-	}
 
 	static MGMultiPongGameControl StartPong()
 	{
@@ -308,61 +249,6 @@ public class PongAndShipRaceTests : IDisposable
 	}
 
 	// ------------------------------------------------------------ ShipRace
-
-	static bool BuildShipRace()
-	{
-		GameObject hazard = Resources.CreatePrefab("Rock");
-		hazard.AddComponent<BoxCollider>();
-		hazard.AddComponent<Obstacle>().danger = 40;
-
-		GameObject map = new GameObject("ShipRace");
-		map.SetActive(false);
-		map.tag = "Map";
-		MapConfig config = map.AddComponent<MapConfig>();
-		config.RoundTime = 60;
-		config.ShortVersionRoundTime = 30;
-		config.padType = PadType.Two;
-		config.buttonType = MapConfig.ButtonType.OnClick;
-
-		MGShipRaceTrackGenerator generator = Child(map, "Track").AddComponent<MGShipRaceTrackGenerator>();
-		MGShipRaceTrackGenerator.Wave.HazardTypes rock = MGShipRaceTrackGenerator.Wave.HazardTypes.Rock;
-		generator.Waves = new[]
-		{
-			new MGShipRaceTrackGenerator.Wave { HazardsTypes = new[] { rock }, HazardCount = 6, WaveSpeed = 8 },
-			new MGShipRaceTrackGenerator.Wave { HazardsTypes = new[] { rock }, HazardCount = 8, WaveSpeed = 12 },
-		};
-		generator.Hazards = new[] { hazard, hazard, hazard, hazard };
-		generator.SpawnValuesX = new[] { -9f, -3f, 3f, 9f };
-		generator.startWait = 1f;
-
-		StatkiGameController race = map.AddComponent<StatkiGameController>();
-		race.trackGenerator = generator;
-		for (int i = 0; i < race.life.Length; i++)
-			race.life[i] = Resources.Load("life" + i) as Texture2D;
-		for (int i = 0; i < 4; i++)
-		{
-			GameObject go = Child(map, "Ship" + i);
-			go.AddComponent<BoxCollider>();
-			Ship ship = go.AddComponent<Ship>();
-			ship.RealPosition = go.AddComponent<ShipRealPosition>();
-			ship.Ship3DModel = Child(go, "Model");
-			Animation anim = ship.Ship3DModel.AddComponent<Animation>();
-			anim.AddClip(new AnimationClip { length = 1f }, "statek_plynie");
-			anim.AddClip(new AnimationClip { length = 1f }, "statek_ginie");
-			ship.Ship3DModel.AddComponent<FloatingEffect>();
-			ship.FireParticle = Child(go, "Fire").AddComponent<ParticleSystem>();
-			ship.FireParticle.gameObject.SetActive(false);
-			ship.TrailParticle = Child(go, "Trail").AddComponent<ParticleSystem>();
-			ship.explode = Child(go, "Explode").transform;
-			ship.explode.gameObject.AddComponent<ParticleSystem>();
-			ship.shadow = Child(go, "Shadow");
-			ship.brokenPart = Child(go, "Hull").AddComponent<MeshRenderer>();
-			ship.brokenTexture = Resources.Load("ship_broken") as Texture2D;
-			race.ships[i] = ship;
-		}
-		map.SetActive(true);
-		return true;
-	}
 
 	static StatkiGameController StartShipRace()
 	{

@@ -1,21 +1,102 @@
+using System;
+using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The TD game on the Unity side, driven through the engine stand-in: a scene of four corners is
-/// built (TowerDefenseScene), TowerDefense starts alone (test mode: Red is the human, the other
-/// seats are computer players) and the player loop runs it.
+/// The TD game on the Unity side, driven through the engine stand-in. Alone, the TD scene
+/// (TowerDefenseScene, the start's builder) starts a test game: Red is the human, the other seats are
+/// computer players. From the menus (the start's scenes, Scenes), ScrLoading loads the TD scene and
+/// starts the game of a TDGameRunInfo or of a solo campaign's tutorial.
 /// </summary>
-public class TowerDefenseTests : System.IDisposable
+public class TowerDefenseTests : IDisposable
 {
+	public TowerDefenseTests()
+	{
+		PlayerLoop.simulatedRealtime = true;
+		PlayerPrefs.filePath = Path.Combine(Path.GetTempPath(), "td-tests-" + Guid.NewGuid() + ".txt");
+	}
+
 	/// <summary>
-	/// The scene lets the game's exceptions escape the player loop; other tests get the engine's
-	/// default back.
+	/// The tests let the game's exceptions escape the player loop, not the teardown's (the stand-in
+	/// destroys a tree's children before its scripts' OnDisable); other tests get the engine's
+	/// defaults back.
 	/// </summary>
 	public void Dispose()
 	{
 		PlayerLoop.rethrowExceptions = false;
-		Time.timeScale = 1f;
+		PlayerLoop.Reset();
+		PlayerLoop.simulatedRealtime = false;
+		Application.levelLoader = null;
+		File.Delete(PlayerPrefs.filePath);
+	}
+
+	/// <summary>
+	/// An empty world (no saved game) with the TD scene loaded into it.
+	/// </summary>
+	static TowerDefenseScene NewScene()
+	{
+		PlayerLoop.rethrowExceptions = false;
+		PlayerLoop.Reset();
+		PlayerLoop.rethrowExceptions = true;
+		PlayerPrefs.DeleteAll();
+		return TowerDefenseScene.Build();
+	}
+
+	/// <summary>
+	/// The TD scene alone: TowerDefense starts a test game; runs until the spending phase has begun.
+	/// </summary>
+	static TowerDefenseScene StartAlone()
+	{
+		TowerDefenseScene scene = NewScene();
+		Assert.True(PlayerLoop.RunUntil(() => TowerDefense.GetPhase() == 1 && !PauseTimer.IsOff(), 2000));
+		return scene;
+	}
+
+	/// <summary>
+	/// The game from its start (the start's scenes, whose loader builds the TD scene for the TD
+	/// level): the bootstrap scene, the version picked, the Main scene up with its menus.
+	/// </summary>
+	static void StartFromMenus(BuildSettings.GameVersion version)
+	{
+		PlayerLoop.rethrowExceptions = false;
+		PlayerLoop.Reset();
+		PlayerLoop.rethrowExceptions = true;
+		PlayerPrefs.DeleteAll();
+		Scenes.Install();
+		Application.LoadLevel(0);
+		PlayerLoop.Step();
+		BuildSettings.Instance.BuildVersion = version;
+		Input.FeedClick(Screen.width / 2 - 120, Screen.height / 2);
+		PlayerLoop.RunSeconds(3f);
+	}
+
+	/// <summary>
+	/// A TD game started from the menus (GameManager.StartTowerDefence) with Red the one human,
+	/// run until the spending phase has begun.
+	/// </summary>
+	static void StartTdFromMenus(TDGameRunInfo info)
+	{
+		StartFromMenus(BuildSettings.GameVersion.TD);
+		PlayerManager.GetPlayerByColor(PlayerColor.Red).IsHumanPlayer = true;
+		GameManager.StartTowerDefence(info);
+		Assert.True(PlayerLoop.RunUntil(() => TowerDefense.GetPhase() == 1 && !PauseTimer.IsOff(), 60 * 60));
+	}
+
+	/// <summary>
+	/// A click on the screen's button that sends handler.
+	/// </summary>
+	static void Press(Component screen, string handler)
+	{
+		UIButtonMessage button = screen.GetComponentsInChildren<UIButtonMessage>().First(b => b.functionName == handler);
+		button.gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+	}
+
+	static void Touch(CornerButton button, int times)
+	{
+		for (int i = 0; i < times; i++)
+			button.OnTouch();
 	}
 
 	static TdPlayerDef Player(PlayerColor color)
@@ -32,8 +113,7 @@ public class TowerDefenseTests : System.IDisposable
 	[Fact]
 	public void TowerDefenseStartsWithFourCornersAndComputerPlayers()
 	{
-		TowerDefenseScene scene = new TowerDefenseScene();
-		scene.StartGame();
+		TowerDefenseScene scene = StartAlone();
 
 		TdGameState state = GameState.GetState();
 		Assert.Null(state.GetAI(PlayerColor.Red));
@@ -52,8 +132,7 @@ public class TowerDefenseTests : System.IDisposable
 	[Fact]
 	public void HumanSpendsOnUnitsUpgradesFuelRocketAndSuperpowerThenIsReady()
 	{
-		TowerDefenseScene scene = new TowerDefenseScene();
-		scene.StartGame();
+		TowerDefenseScene scene = StartAlone();
 		GuiCorner red = scene.Corner(PlayerColor.Red);
 		TdPlayerDef player = Player(PlayerColor.Red);
 
@@ -122,8 +201,7 @@ public class TowerDefenseTests : System.IDisposable
 	[Fact]
 	public void ComputerPlayersPurchaseIsClickedOutOverTime()
 	{
-		TowerDefenseScene scene = new TowerDefenseScene();
-		scene.StartGame();
+		TowerDefenseScene scene = StartAlone();
 		GuiCorner blue = scene.Corner(PlayerColor.Blue);
 		TdPlayerDef player = Player(PlayerColor.Blue);
 		player.Coins = 100;
@@ -148,8 +226,7 @@ public class TowerDefenseTests : System.IDisposable
 	[Fact]
 	public void PlanningSendsUnitsAndTheArmCallsThemBack()
 	{
-		TowerDefenseScene scene = new TowerDefenseScene();
-		scene.StartGame();
+		TowerDefenseScene scene = StartAlone();
 		ToPlanning(scene);
 		GuiCorner red = scene.Corner(PlayerColor.Red);
 		TDPlayer data = red.Panel.PlayerData;
@@ -185,10 +262,161 @@ public class TowerDefenseTests : System.IDisposable
 	}
 
 	[Fact]
+	public void ClashIsPresentedWithSkipAndTheWaveEndsOnTheScoreBoard()
+	{
+		StartTdFromMenus(new TDGameRunInfo { RunScenario = ScenarioGenerator.CreateUserParams(ScenarioType.SpeedRun) });
+		GuiCorner red = GuiCorners.GetGuiCornerByColor(PlayerColor.Red);
+		Touch(red.Planet.Arms.BomberArm, 20);
+		red.Driver.ReadyButton.OnClick();
+		Assert.True(PlayerLoop.RunUntil(() => TowerDefense.GetPhase() == 2 && !PauseTimer.IsOff(), 60 * 90));
+		red.Planet.Ghosts.GetGhostSetByColor(PlayerColor.Blue).BomberButton.SendBombers(20);
+		red.Driver.ReadyButton.OnClick();
+		Assert.True(PlayerLoop.RunUntil(() => TowerDefense.GetPhase() == 3, 60 * 60));
+
+		// the clash at Blue's base (shown after Red's own, if a computer player attacked Red): Red's
+		// corner attacks with its 20 bombers, Blue's defends
+		OneCornerP3Run attacker = TDPhase3.GetCornerFromClashPresenter(PlayerColor.Red);
+		OneCornerP3Run defender = TDPhase3.GetCornerFromClashPresenter(PlayerColor.Blue);
+		Assert.True(PlayerLoop.RunUntil(() => attacker.gameObject.activeInHierarchy && attacker.PanelFight.Use
+			&& defender.gameObject.activeInHierarchy && !defender.PanelFight.Use, 60 * 300));
+		Assert.Equal(20, attacker.PanelUnits.RightIcon.GetUnitCount());
+		PlayerLoop.RunSeconds(3f);
+		Assert.Equal(3, TowerDefense.GetPhase());
+
+		// skip (again for the bombing, if the bombers get through): the rest of the clash is not
+		// played (about 25 s), the wave ends on the score board with the model's results
+		for (int i = 0; i < 10 && !LorraTix.scrScoreBoardTD.IsActive; i++)
+		{
+			Press(attacker.transform.parent, "OnSkip");
+			PlayerLoop.RunSeconds(1f);
+		}
+		Assert.True(LorraTix.scrScoreBoardTD.IsActive);
+		TdPlayerDef player = Player(PlayerColor.Red);
+		Transform row = LorraTix.scrScoreBoardTD.MyPanel.Find("Red");
+		Assert.Equal((-player.Phase3PlayerInfo.BombersLost).ToString(), row.Find("Bombers").GetComponent<UILabel>().text);
+		Assert.Equal(player.Phase3PlayerInfo.CoinsEarned.ToString(), row.Find("Coins").GetComponent<UILabel>().text.TrimStart('+'));
+		Assert.Equal("WAVE 1", LorraTix.scrScoreBoardTD.WaveInfo.text);
+
+		Press(LorraTix.scrScoreBoardTD, "OnContinue");
+		Assert.True(PlayerLoop.RunUntil(() => TowerDefense.GetPhase() == 1 && !PauseTimer.IsOff(), 60 * 60));
+		Assert.Equal(2, GameState.GetState().GetWaveId());
+		Assert.False(LorraTix.scrScoreBoardTD.IsActive);
+		Assert.True(red.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void TimeLimitEndsTheGameWithTheStrongestPlayerShownAsWinner()
+	{
+		StartTdFromMenus(new TDGameRunInfo
+		{
+			RunScenario = ScenarioGenerator.CreateUserParams(ScenarioType.SpeedRun),
+			FinishCondition = TdFinishCondition.TimeLimit,
+			Value = 5
+		});
+		Assert.True(TimeLimit.IsActive());
+
+		// the spending phase (10 s) outlasts the game time: its end finishes the game
+		Assert.True(PlayerLoop.RunUntil(() => TowerDefense.IsFinished, 60 * 30));
+		ScrScoreBoardTD board = LorraTix.scrScoreBoardTD;
+		Assert.True(board.IsActive);
+		Assert.Equal(0f, Time.timeScale);
+		TdPlayerDef strongest = GameState.GetState().PlayerObjects.OrderByDescending(p => p.PlayerValue(true)).First();
+		Transform row = board.MyPanel.Find(strongest.PlayerId.ToString());
+		Assert.Equal("1st", row.Find(strongest.PlayerId + "_place").GetComponent<UISprite>().spriteName);
+
+		Press(board, "OnFinish");
+		Assert.True(PlayerLoop.RunUntil(() => !board.Container.activeSelf, 60 * 5));
+		string winner = PlayerManager.GetPlayerByColor(strongest.PlayerId).GetName();
+		Assert.Contains(board.MyPanel.GetComponentsInChildren<UILabel>(), label => label.name == winner && label.text == winner);
+		Assert.False(row.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void SpendingGuideRunsItsStepsToTheEnd()
+	{
+		StartFromMenus(BuildSettings.GameVersion.TD);
+		Press(LorraTix.scrHome, "OnStore");
+		PlayerLoop.RunSeconds(2f);
+		Assert.True(LorraTix.scrTowerDefenceSolo.IsActive);
+		// the first of the list, ticked: the spending guide
+		Press(LorraTix.scrTowerDefenceSolo, "OnNext");
+
+		GuiCorner red = null;
+		// what the player does at each of the guide's 13 steps (nothing: reads and taps Next)
+		Action[] steps = new Action[14];
+		steps[4] = () => Touch(red.Planet.Arms.FighterArm, 10);
+		steps[5] = () => Touch(red.Planet.Arms.FighterArm, 40);
+		steps[7] = () => Touch(red.Planet.Base, 20);
+		steps[8] = () => Touch(red.Planet.Arms.BomberArm, 20);
+		steps[9] = () => Touch(red.Planet.Base, 10);
+		steps[10] = () => Touch(red.Planet.Arms.ArtileryArm, 10);
+		steps[11] = () => Touch(red.Planet.Base, 5);
+		steps[12] = () => red.Driver.ReadyButton.OnClick();
+		for (int step = 1; step <= 13; step++)
+		{
+			GuiTutorialPanel panel = null;
+			Assert.True(PlayerLoop.RunUntil(() => (panel = (GuiTutorialPanel)UnityEngine.Object.FindObjectOfType(typeof(GuiTutorialPanel))) != null, 60 * 60), "step " + step);
+			Assert.Equal("Step: " + step + "/13", panel.StepNum.text);
+			red = GuiCorners.GetGuiCornerByColor(PlayerColor.Red);
+			if (steps[step] != null)
+				steps[step]();
+			// the last step has no Next: its panel is closed
+			Assert.True(PlayerLoop.RunUntil(() => panel == null || panel.NextButton.activeSelf || step == 13, 60 * 60), "step " + step);
+			if (panel != null)
+				Press(panel, step < 13 ? "OnClickNext" : "OnClickSkip");
+			Assert.True(PlayerLoop.RunUntil(() => panel == null, 60 * 10), "step " + step);
+		}
+		Assert.Equal(30, Player(PlayerColor.Red).UnitCount(TdObject.tdoFighter));
+		Assert.Equal(10, Player(PlayerColor.Red).UnitCount(TdObject.tdoBomber));
+		Assert.Equal(5, Player(PlayerColor.Red).UnitCount(TdObject.tdoArtilery));
+
+		// the guide is done: marked accomplished, and the game goes back to the solo campaign's list
+		Assert.True(new TdTutorialSetDefinition().GetTutorialById(1).Accomplished);
+		Assert.True(PlayerLoop.RunUntil(() => LorraTix.scrTowerDefenceSolo != null && LorraTix.scrTowerDefenceSolo.IsActive, 60 * 30));
+	}
+
+	[Fact]
+	public void MissionShowsItsBriefingFirstAndHelpPagesThrough()
+	{
+		StartFromMenus(BuildSettings.GameVersion.TD);
+		Press(LorraTix.scrHome, "OnStore");
+		PlayerLoop.RunSeconds(2f);
+		// the list: the three guides, then the six missions
+		UICheckbox[] entries = LorraTix.scrTowerDefenceSolo.GetComponentsInChildren<UICheckbox>();
+		Assert.Equal(new[] { "SPENDING", "PLANNING", "UPGRADES", "mission 1" },
+			entries.Take(4).Select(e => e.GetComponentInChildren<UILabel>().text));
+		Assert.Equal(9, entries.Length);
+		entries[4].isChecked = true;
+		Press(LorraTix.scrTowerDefenceSolo, "OnNext");
+		PlayerLoop.RunSeconds(1f);
+
+		TdScrBriefing briefing = LorraTix.tdScrBriefing;
+		Assert.True(briefing.IsActive);
+		Assert.Equal("mission 2", briefing.MissionLabel.text);
+		Assert.Equal("Upgrade your units to make them stronger", briefing.BriefingDesc.text);
+		Press(briefing, "OnNext");
+		Assert.True(PlayerLoop.RunUntil(() => TowerDefense.GetPhase() == 1 && !PauseTimer.IsOff(), 60 * 60));
+		Assert.Equal(TowerDefense.GameplayTypes.Mission, TowerDefense.GetActualGameplayType());
+
+		// the game's help, a picture a page
+		TdScrHelp help = LorraTix.tdScrHelp;
+		help.Show();
+		Assert.Equal("1/23", help.textureNumberLabel.text);
+		Assert.False(help.BtnPrevious.activeSelf);
+		for (int page = 2; page <= 23; page++)
+			Press(help, "OnNext");
+		Assert.Equal("23/23", help.textureNumberLabel.text);
+		Assert.Equal("T23", help.helpTexture.mainTexture.name);
+		Assert.False(help.BtnNext.activeSelf);
+		Press(help, "OnPrevious");
+		Assert.Equal("22/23", help.textureNumberLabel.text);
+		Assert.True(help.BtnNext.activeSelf);
+	}
+
+	[Fact]
 	public void BoughtBombEndsTheGameAndABombWithoutCoinsIsRefused()
 	{
-		TowerDefenseScene scene = new TowerDefenseScene();
-		scene.StartGame();
+		TowerDefenseScene scene = StartAlone();
 		GuiCorner red = scene.Corner(PlayerColor.Red);
 		TdPlayerDef player = Player(PlayerColor.Red);
 		GameState.GetState().SetRunCondition(TdFinishCondition.BombCoinsLimit, 150, SelectMinigameMode.NoMiniGames, PlayerColor.NoPlayer);
@@ -217,8 +445,7 @@ public class TowerDefenseTests : System.IDisposable
 	[Fact]
 	public void PurchasesAreRefusedWithoutMoney()
 	{
-		TowerDefenseScene scene = new TowerDefenseScene();
-		scene.StartGame();
+		TowerDefenseScene scene = StartAlone();
 		GuiCorner red = scene.Corner(PlayerColor.Red);
 		TdPlayerDef player = Player(PlayerColor.Red);
 		player.Coins = 4;
@@ -243,8 +470,7 @@ public class TowerDefenseTests : System.IDisposable
 	[Fact]
 	public void UpgradeOffersShowTheLevelAndThePriceOfTheNext()
 	{
-		TowerDefenseScene scene = new TowerDefenseScene();
-		scene.StartGame();
+		TowerDefenseScene scene = StartAlone();
 		GuiCorner red = scene.Corner(PlayerColor.Red);
 		TdPlayerDef player = Player(PlayerColor.Red);
 		player.Coins = 1000;
@@ -267,8 +493,7 @@ public class TowerDefenseTests : System.IDisposable
 	[Fact]
 	public void SavedGameRoundTripsThroughPlayerPrefsAndResumes()
 	{
-		TowerDefenseScene scene = new TowerDefenseScene();
-		scene.StartGame();
+		TowerDefenseScene scene = StartAlone();
 		TdPlayerDef player = Player(PlayerColor.Red);
 		player.Coins = 77;
 		player.SetLevel(TdObject.tdoBomber, 3);
@@ -285,7 +510,7 @@ public class TowerDefenseTests : System.IDisposable
 
 		// a scene started from the game (BuildSettings present) resumes the saved game
 		string save = PlayerPrefs.GetString("TDSave");
-		scene = new TowerDefenseScene();
+		scene = NewScene();
 		PlayerPrefs.SetString("TDSave", save);
 		TowerDefenseScene.Add<BuildSettings>("BuildSettings", null);
 		PlayerLoop.Step();
