@@ -356,8 +356,18 @@ public class WspinaczkaGameControl : LorraTix {
 
         // The lowest segment is the players' row; one spacing below the line it leaves the well and
         // goes back on top, and the next one becomes the row whose blocks the players answer.
-        if (segment[0].transform.position.y < lineY - diffSegment) { CleanSegment(segment[0]); CreateSegment(segment[0]); }
-        if (currentSegment == null || currentSegment.gameObject != segment[0]) { currentSegment = segment[0].GetComponent<WspinaczkaSegment>(); currentSegment.Show1(); for (int i = 0; i < 4; i++) { klocek[i] = currentSegment.kolor[i]; oldSegment[i] = null; } }
+        if (segment[0].transform.position.y < lineY - diffSegment) {
+            CleanSegment(segment[0]);
+            CreateSegment(segment[0]);
+        }
+        if (currentSegment == null || currentSegment.gameObject != segment[0]) {
+            currentSegment = segment[0].GetComponent<WspinaczkaSegment>();
+            currentSegment.Show1();
+            for (int i = 0; i < 4; i++) {
+                klocek[i] = currentSegment.kolor[i];
+                oldSegment[i] = null;
+            }
+        }
 
         SimpleAI();
         CPUHelp();

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -9,53 +8,8 @@ using Xunit;
 /// The framework and the menu screens (issue 5), driven as the start drives them: the scenes of
 /// examples/Host/Scenes.cs (the host's), the player loop of the engine stand-in, presses as NGUI sends them.
 /// </summary>
-public class FrameworkTests : IDisposable
+public class FrameworkTests : GameDriver
 {
-	public FrameworkTests()
-	{
-		PlayerLoop.Reset();
-		PlayerLoop.simulatedRealtime = true;
-		PlayerPrefs.filePath = Path.Combine(Path.GetTempPath(), "framework-tests-" + Guid.NewGuid() + ".txt");
-		PlayerPrefs.DeleteAll();
-		Scenes.Install();
-	}
-
-	public void Dispose()
-	{
-		PlayerLoop.Reset();
-		ScrGameModeSelect.info = new TDGameRunInfo();
-		Application.levelLoader = null;
-		File.Delete(PlayerPrefs.filePath);
-	}
-
-	/// <summary>Bootstrap scene, then the large version picked on the start screen.</summary>
-	static void StartGame()
-	{
-		Application.LoadLevel(0);
-		PlayerLoop.Step();
-		Input.FeedClick(Screen.width / 2 - 120, Screen.height / 2);
-		Settle();
-	}
-
-	static void Settle(float seconds = 3f)
-	{
-		PlayerLoop.RunSeconds(seconds);
-	}
-
-	/// <summary>A click on the screen's button for handler (or the handler, as UIButtonMessage sends it).</summary>
-	static void Press(Component screen, string handler)
-	{
-		UIButtonMessage button = screen.GetComponentsInChildren<UIButtonMessage>().FirstOrDefault(b => b.functionName == handler);
-		if (button != null)
-		{
-			button.gameObject.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-			button.gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-		}
-		else
-			screen.gameObject.SendMessage(handler, SendMessageOptions.DontRequireReceiver);
-		Settle();
-	}
-
 	static void HomeToGames()
 	{
 		StartGame();
@@ -161,11 +115,7 @@ public class FrameworkTests : IDisposable
 	/// <summary>The TD version (set on the bootstrap's build settings before the pick), on to the scenario screen.</summary>
 	static void TdToScenarioSelect()
 	{
-		Application.LoadLevel(0);
-		PlayerLoop.Step();
-		BuildSettings.Instance.BuildVersion = BuildSettings.GameVersion.TD;
-		Input.FeedClick(Screen.width / 2 - 120, Screen.height / 2);
-		Settle();
+		StartGame(BuildSettings.GameVersion.TD);
 		Press(LorraTix.scrHome, "OnPlay");
 		Press(LorraTix.scrPlayer, "OnPlay");
 		Assert.True(LorraTix.scrGameModeSelect.IsActive);
@@ -243,13 +193,7 @@ public class FrameworkTests : IDisposable
 	[Fact]
 	public void MinigameRunsUnderPadsTimerPauseAndWinScoreboard()
 	{
-		HomeToGames();
-		ScrGames games = LorraTix.scrGames;
-		games.CustomCheckBox.isChecked = true;
-		foreach (ULorraTixSliderItem item in games.GameList.itemList)
-			item.checkbox.isChecked = item.Type == Minigame.Archery;
-		games.RoundSlider.sliderValue = 0;
-		Press(games, "OnPlay");
+		ToTutorial(Minigame.Archery, allHuman: false);
 		Assert.True(LorraTix.scrTutorial.IsActive);
 
 		Press(LorraTix.scrTutorial, "OnPlay");

@@ -3,19 +3,14 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using static MinigameScene;
 
 /// <summary>
 /// The six minigames of issue 7, each from "Init" to ShowWinner: the framework loads the minigame's
 /// scene (examples/Host/MinigameScenes.cs) and starts it, the pads play it, the test plays the
 /// physics engine's part; then the scoring rules.
 /// </summary>
-public class MinigameTests : IDisposable
+public class MinigameTests : GameDriver
 {
-	public MinigameTests() { Setup(); }
-
-	public void Dispose() { TearDown(); }
-
 	// ---------------------------------------------------------------- Fishing
 
 	[Fact]

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -9,28 +8,9 @@ using Xunit;
 /// screen into the minigame (scenes of examples/Host/Scenes.cs and MinigameScenes.cs), the tests
 /// send what the pads and the physics engine would.
 /// </summary>
-public class PongAndShipRaceTests : IDisposable
+public class PongAndShipRaceTests : GameDriver
 {
-	public PongAndShipRaceTests()
-	{
-		PlayerLoop.Reset();
-		PlayerLoop.simulatedRealtime = true;
-		// what the game's code throws inside the loop fails the test
-		PlayerLoop.rethrowExceptions = true;
-		Time.timeScale = 1f;
-		PlayerPrefs.filePath = Path.Combine(Path.GetTempPath(), "pong-ship-tests-" + Guid.NewGuid() + ".txt");
-		PlayerPrefs.DeleteAll();
-		Scenes.Install();
-	}
-
-	public void Dispose()
-	{
-		PlayerLoop.rethrowExceptions = false;
-		PlayerLoop.Reset();
-		Time.timeScale = 1f;
-		Application.levelLoader = null;
-		File.Delete(PlayerPrefs.filePath);
-	}
+	public PongAndShipRaceTests() : base(rethrow: true) { }   // what the game's code throws inside the loop fails the test
 
 	// ------------------------------------------------------------ the run up to the minigame
 
@@ -40,33 +20,8 @@ public class PongAndShipRaceTests : IDisposable
 	/// </summary>
 	static void StartMinigame(Minigame game)
 	{
-		Application.LoadLevel(0);
-		PlayerLoop.Step();
-		Input.FeedClick(Screen.width / 2 - 120, Screen.height / 2);
-		PlayerLoop.RunSeconds(3f);
-		Press(LorraTix.scrHome, "OnPlay");
-		Press(LorraTix.scrPlayer, "OnPlay");
-		ScrGames games = LorraTix.scrGames;
-		games.CustomCheckBox.isChecked = true;
-		foreach (ULorraTixSliderItem item in games.GameList.itemList)
-			item.checkbox.isChecked = item.Type == game;
-		games.RoundSlider.sliderValue = 0;
-		Press(games, "OnPlay");
-		Press(LorraTix.scrTutorial, "OnPlay");
+		Start(game, allHuman: false);
 		Assert.True(PlayerLoop.RunUntil(GameManager.IsMiniGameStarted, 600));
-	}
-
-	static void Press(Component screen, string handler)
-	{
-		UIButtonMessage button = screen.GetComponentsInChildren<UIButtonMessage>().FirstOrDefault(b => b.functionName == handler);
-		if (button != null)
-		{
-			button.gameObject.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-			button.gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-		}
-		else
-			screen.gameObject.SendMessage(handler, SendMessageOptions.DontRequireReceiver);
-		PlayerLoop.RunSeconds(3f);
 	}
 
 	static GameObject Map()

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -10,37 +9,16 @@ using Xunit;
 /// computer players. From the menus (the start's scenes, Scenes), ScrLoading loads the TD scene and
 /// starts the game of a TDGameRunInfo or of a solo campaign's tutorial.
 /// </summary>
-public class TowerDefenseTests : IDisposable
+public class TowerDefenseTests : GameDriver
 {
-	public TowerDefenseTests()
-	{
-		PlayerLoop.simulatedRealtime = true;
-		PlayerPrefs.filePath = Path.Combine(Path.GetTempPath(), "td-tests-" + Guid.NewGuid() + ".txt");
-	}
-
-	/// <summary>
-	/// The tests let the game's exceptions escape the player loop, not the teardown's (the stand-in
-	/// destroys a tree's children before its scripts' OnDisable); other tests get the engine's
-	/// defaults back.
-	/// </summary>
-	public void Dispose()
-	{
-		PlayerLoop.rethrowExceptions = false;
-		PlayerLoop.Reset();
-		PlayerLoop.simulatedRealtime = false;
-		Application.levelLoader = null;
-		File.Delete(PlayerPrefs.filePath);
-	}
+	public TowerDefenseTests() : base(rethrow: true) { }
 
 	/// <summary>
 	/// An empty world (no saved game) with the TD scene loaded into it.
 	/// </summary>
 	static TowerDefenseScene NewScene()
 	{
-		PlayerLoop.rethrowExceptions = false;
-		PlayerLoop.Reset();
-		PlayerLoop.rethrowExceptions = true;
-		PlayerPrefs.DeleteAll();
+		Clear(rethrow: true);
 		return TowerDefenseScene.Build();
 	}
 
@@ -55,42 +33,15 @@ public class TowerDefenseTests : IDisposable
 	}
 
 	/// <summary>
-	/// The game from its start (the start's scenes, whose loader builds the TD scene for the TD
-	/// level): the bootstrap scene, the version picked, the Main scene up with its menus.
-	/// </summary>
-	static void StartFromMenus(BuildSettings.GameVersion version)
-	{
-		PlayerLoop.rethrowExceptions = false;
-		PlayerLoop.Reset();
-		PlayerLoop.rethrowExceptions = true;
-		PlayerPrefs.DeleteAll();
-		Scenes.Install();
-		Application.LoadLevel(0);
-		PlayerLoop.Step();
-		BuildSettings.Instance.BuildVersion = version;
-		Input.FeedClick(Screen.width / 2 - 120, Screen.height / 2);
-		PlayerLoop.RunSeconds(3f);
-	}
-
-	/// <summary>
 	/// A TD game started from the menus (GameManager.StartTowerDefence) with Red the one human,
 	/// run until the spending phase has begun.
 	/// </summary>
 	static void StartTdFromMenus(TDGameRunInfo info)
 	{
-		StartFromMenus(BuildSettings.GameVersion.TD);
+		StartGame(BuildSettings.GameVersion.TD);
 		PlayerManager.GetPlayerByColor(PlayerColor.Red).IsHumanPlayer = true;
 		GameManager.StartTowerDefence(info);
 		Assert.True(PlayerLoop.RunUntil(() => TowerDefense.GetPhase() == 1 && !PauseTimer.IsOff(), 60 * 60));
-	}
-
-	/// <summary>
-	/// A click on the screen's button that sends handler.
-	/// </summary>
-	static void Press(Component screen, string handler)
-	{
-		UIButtonMessage button = screen.GetComponentsInChildren<UIButtonMessage>().First(b => b.functionName == handler);
-		button.gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 	}
 
 	static void Touch(CornerButton button, int times)
@@ -287,8 +238,7 @@ public class TowerDefenseTests : IDisposable
 		// played (about 25 s), the wave ends on the score board with the model's results
 		for (int i = 0; i < 10 && !LorraTix.scrScoreBoardTD.IsActive; i++)
 		{
-			Press(attacker.transform.parent, "OnSkip");
-			PlayerLoop.RunSeconds(1f);
+			Press(attacker.transform.parent, "OnSkip", settle: 1f);
 		}
 		Assert.True(LorraTix.scrScoreBoardTD.IsActive);
 		TdPlayerDef player = Player(PlayerColor.Red);
@@ -297,7 +247,7 @@ public class TowerDefenseTests : IDisposable
 		Assert.Equal(player.Phase3PlayerInfo.CoinsEarned.ToString(), row.Find("Coins").GetComponent<UILabel>().text.TrimStart('+'));
 		Assert.Equal("WAVE 1", LorraTix.scrScoreBoardTD.WaveInfo.text);
 
-		Press(LorraTix.scrScoreBoardTD, "OnContinue");
+		Press(LorraTix.scrScoreBoardTD, "OnContinue", settle: 0);
 		Assert.True(PlayerLoop.RunUntil(() => TowerDefense.GetPhase() == 1 && !PauseTimer.IsOff(), 60 * 60));
 		Assert.Equal(2, GameState.GetState().GetWaveId());
 		Assert.False(LorraTix.scrScoreBoardTD.IsActive);
@@ -324,7 +274,7 @@ public class TowerDefenseTests : IDisposable
 		Transform row = board.MyPanel.Find(strongest.PlayerId.ToString());
 		Assert.Equal("1st", row.Find(strongest.PlayerId + "_place").GetComponent<UISprite>().spriteName);
 
-		Press(board, "OnFinish");
+		Press(board, "OnFinish", settle: 0);
 		Assert.True(PlayerLoop.RunUntil(() => !board.Container.activeSelf, 60 * 5));
 		string winner = PlayerManager.GetPlayerByColor(strongest.PlayerId).GetName();
 		Assert.Contains(board.MyPanel.GetComponentsInChildren<UILabel>(), label => label.name == winner && label.text == winner);
@@ -334,12 +284,11 @@ public class TowerDefenseTests : IDisposable
 	[Fact]
 	public void SpendingGuideRunsItsStepsToTheEnd()
 	{
-		StartFromMenus(BuildSettings.GameVersion.TD);
-		Press(LorraTix.scrHome, "OnStore");
-		PlayerLoop.RunSeconds(2f);
+		StartGame(BuildSettings.GameVersion.TD);
+		Press(LorraTix.scrHome, "OnStore", settle: 2f);
 		Assert.True(LorraTix.scrTowerDefenceSolo.IsActive);
 		// the first of the list, ticked: the spending guide
-		Press(LorraTix.scrTowerDefenceSolo, "OnNext");
+		Press(LorraTix.scrTowerDefenceSolo, "OnNext", settle: 0);
 
 		GuiCorner red = null;
 		// what the player does at each of the guide's 13 steps (nothing: reads and taps Next)
@@ -363,7 +312,7 @@ public class TowerDefenseTests : IDisposable
 			// the last step has no Next: its panel is closed
 			Assert.True(PlayerLoop.RunUntil(() => panel == null || panel.NextButton.activeSelf || step == 13, 60 * 60), "step " + step);
 			if (panel != null)
-				Press(panel, step < 13 ? "OnClickNext" : "OnClickSkip");
+				Press(panel, step < 13 ? "OnClickNext" : "OnClickSkip", settle: 0);
 			Assert.True(PlayerLoop.RunUntil(() => panel == null, 60 * 10), "step " + step);
 		}
 		Assert.Equal(30, Player(PlayerColor.Red).UnitCount(TdObject.tdoFighter));
@@ -378,23 +327,21 @@ public class TowerDefenseTests : IDisposable
 	[Fact]
 	public void MissionShowsItsBriefingFirstAndHelpPagesThrough()
 	{
-		StartFromMenus(BuildSettings.GameVersion.TD);
-		Press(LorraTix.scrHome, "OnStore");
-		PlayerLoop.RunSeconds(2f);
+		StartGame(BuildSettings.GameVersion.TD);
+		Press(LorraTix.scrHome, "OnStore", settle: 2f);
 		// the list: the three guides, then the six missions
 		UICheckbox[] entries = LorraTix.scrTowerDefenceSolo.GetComponentsInChildren<UICheckbox>();
 		Assert.Equal(new[] { "SPENDING", "PLANNING", "UPGRADES", "mission 1" },
 			entries.Take(4).Select(e => e.GetComponentInChildren<UILabel>().text));
 		Assert.Equal(9, entries.Length);
 		entries[4].isChecked = true;
-		Press(LorraTix.scrTowerDefenceSolo, "OnNext");
-		PlayerLoop.RunSeconds(1f);
+		Press(LorraTix.scrTowerDefenceSolo, "OnNext", settle: 1f);
 
 		TdScrBriefing briefing = LorraTix.tdScrBriefing;
 		Assert.True(briefing.IsActive);
 		Assert.Equal("mission 2", briefing.MissionLabel.text);
 		Assert.Equal("Upgrade your units to make them stronger", briefing.BriefingDesc.text);
-		Press(briefing, "OnNext");
+		Press(briefing, "OnNext", settle: 0);
 		Assert.True(PlayerLoop.RunUntil(() => TowerDefense.GetPhase() == 1 && !PauseTimer.IsOff(), 60 * 60));
 		Assert.Equal(TowerDefense.GameplayTypes.Mission, TowerDefense.GetActualGameplayType());
 
@@ -404,11 +351,11 @@ public class TowerDefenseTests : IDisposable
 		Assert.Equal("1/23", help.textureNumberLabel.text);
 		Assert.False(help.BtnPrevious.activeSelf);
 		for (int page = 2; page <= 23; page++)
-			Press(help, "OnNext");
+			Press(help, "OnNext", settle: 0);
 		Assert.Equal("23/23", help.textureNumberLabel.text);
 		Assert.Equal("T23", help.helpTexture.mainTexture.name);
 		Assert.False(help.BtnNext.activeSelf);
-		Press(help, "OnPrevious");
+		Press(help, "OnPrevious", settle: 0);
 		Assert.Equal("22/23", help.textureNumberLabel.text);
 		Assert.True(help.BtnNext.activeSelf);
 	}

@@ -4,41 +4,63 @@ using System.Linq;
 using UnityEngine;
 
 /// <summary>
-/// Runs a minigame as the game does: the menus of examples/Host/Scenes.cs pick it (four human
-/// players, custom mode, one round), the loading screen builds its scene with
-/// examples/Host/MinigameScenes.cs, the tutorial's Play starts it. Pads are pressed as ScrPadsItem
+/// Drives the game as the start does: the scenes of examples/Host/Scenes.cs (and MinigameScenes.cs for the
+/// minigames), the player loop of the engine stand-in, presses as NGUI sends them. Start runs a minigame as
+/// the menus pick it (custom mode, one round), the tutorial's Play starts it; pads are pressed as ScrPadsItem
 /// and RepeatButton send them; the test plays the physics engine's part.
+/// The test classes derive from it: each test runs in a new world, torn down after it.
 /// </summary>
-public static class MinigameScene
+public class GameDriver : IDisposable
 {
-	public static void Setup()
+	/// <summary>A new world with the start's scenes; rethrow: the game's exceptions escape the player loop (the test fails).</summary>
+	public GameDriver(bool rethrow = false)
 	{
-		PlayerLoop.Reset();
 		PlayerLoop.simulatedRealtime = true;
-		PlayerPrefs.filePath = Path.Combine(Path.GetTempPath(), "minigame-tests-" + Guid.NewGuid() + ".txt");
-		PlayerPrefs.DeleteAll();
+		PlayerPrefs.filePath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid() + ".txt");
+		Clear(rethrow);
 		Physics.raycastHandler = null;
 		Scenes.Install();
 	}
 
-	public static void TearDown()
+	/// <summary>An empty world: no objects, no saved values (the reset's own exceptions are never rethrown).</summary>
+	public static void Clear(bool rethrow = false)
 	{
+		PlayerLoop.rethrowExceptions = false;
 		PlayerLoop.Reset();
+		PlayerLoop.rethrowExceptions = rethrow;
+		PlayerPrefs.DeleteAll();
+	}
+
+	/// <summary>The engine's defaults back for the next test (the stand-in destroys a tree's children before its scripts' OnDisable: not rethrown).</summary>
+	public void Dispose()
+	{
+		PlayerLoop.rethrowExceptions = false;
+		PlayerLoop.Reset();
+		PlayerLoop.simulatedRealtime = false;
 		Physics.raycastHandler = null;
+		ScrGameModeSelect.info = new TDGameRunInfo();
 		Application.levelLoader = null;
 		File.Delete(PlayerPrefs.filePath);
 	}
 
-	/// <summary>From the start screen to the minigame's first frames; returns its map object.</summary>
-	public static GameObject Start(Minigame game)
+	/// <summary>Bootstrap scene (with version set on its build settings, if given), then the large version picked on the start screen.</summary>
+	public static void StartGame(BuildSettings.GameVersion? version = null)
 	{
 		Application.LoadLevel(0);
 		PlayerLoop.Step();
+		if (version != null)
+			BuildSettings.Instance.BuildVersion = version.Value;
 		Input.FeedClick(Screen.width / 2 - 120, Screen.height / 2);
 		Settle();
+	}
+
+	/// <summary>From the start screen to the tutorial of game (one round); allHuman: the four seats played by humans, else as the players screen left them.</summary>
+	public static void ToTutorial(Minigame game, bool allHuman = true)
+	{
+		StartGame();
 		Press(LorraTix.scrHome, "OnPlay");
 		Press(LorraTix.scrPlayer, "OnPlay");
-		for (int i = 0; i < 4; i++)
+		for (int i = 0; allHuman && i < 4; i++)
 			PlayerManager.GetPlayerByColor((PlayerColor)i).IsHumanPlayer = true;
 		ScrGames games = LorraTix.scrGames;
 		games.CustomCheckBox.isChecked = true;
@@ -46,6 +68,12 @@ public static class MinigameScene
 			item.checkbox.isChecked = item.Type == game;
 		games.RoundSlider.sliderValue = 0;
 		Press(games, "OnPlay");
+	}
+
+	/// <summary>From the start screen to the minigame's first frames; returns its map object.</summary>
+	public static GameObject Start(Minigame game, bool allHuman = true)
+	{
+		ToTutorial(game, allHuman);
 		Press(LorraTix.scrTutorial, "OnPlay");
 		return GameObject.FindGameObjectWithTag("Map");
 	}
@@ -55,7 +83,8 @@ public static class MinigameScene
 		PlayerLoop.RunSeconds(seconds);
 	}
 
-	static void Press(Component screen, string handler)
+	/// <summary>A click on the screen's button for handler (or the handler, as UIButtonMessage sends it), then settle seconds of play.</summary>
+	public static void Press(Component screen, string handler, float settle = 3f)
 	{
 		UIButtonMessage button = screen.GetComponentsInChildren<UIButtonMessage>().FirstOrDefault(b => b.functionName == handler);
 		if (button != null)
@@ -65,7 +94,7 @@ public static class MinigameScene
 		}
 		else
 			screen.gameObject.SendMessage(handler, SendMessageOptions.DontRequireReceiver);
-		Settle();
+		Settle(settle);
 	}
 
 	/// <summary>A seat's pad, as its button sends it (OnPadOne, OnPadFourW ...).</summary>
