@@ -219,6 +219,24 @@ public class FrameworkTests : GameDriver
 	}
 
 	[Fact]
+	public void TutorialPractiseRunsUnderThePractiseScoreboardAndEndsBackAtTheTutorial()
+	{
+		ToTutorial(Minigame.Archery, allHuman: false);
+		Press(LorraTix.scrTutorial, "OnPractise");
+		Assert.True(GameManager.IsPractice());
+		Assert.True(GameManager.IsMiniGameStarted());
+
+		Press(LorraTix.scrTimer, "OnPause");
+		Assert.True(LorraTix.scrScoreBoardPractise.IsActive);
+		Assert.False(LorraTix.scrScoreBoardPause.IsActive);
+
+		Press(LorraTix.scrScoreBoardPractise, "OnEndPractise");
+		Settle(5);
+		Assert.False(GameManager.IsPractice());
+		Assert.True(LorraTix.scrTutorial.IsActive);
+	}
+
+	[Fact]
 	public void SerializerRoundTripAndMissingKey()
 	{
 		Map[] maps = { new Map(Minigame.Octopus) { IsChecked = true }, new Map(Minigame.ShipRace) };
