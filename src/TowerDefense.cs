@@ -577,13 +577,13 @@ public class TowerDefense : LorraTix
     /// </summary>
     public static void OnReadyButtonClick()
     {
-        // Phase 3 should never be ended by the ready buttons. The guard keeps release builds safe
-        // if the assert is compiled out.
+        // Only phases 1 and 2 are ended by the ready buttons, from phase 3 on never. The guard keeps
+        // release builds safe if the assert is compiled out.
         if (GuiCorners.AreAllPlayersReady())
         {
             DebugLayer.SendLog("OnReadyButtonClick phaseEnd", DebugLayer.MessagePriority.LEVEL_2);
-            A.ssert(Instance.Phase != 3, "Trying to end phase 3 by setting ready!!!");
-            if (Instance.Phase != 3)
+            A.ssert(Instance.Phase < 3, "Trying to end phase " + Instance.Phase + " by setting ready!!!");
+            if (Instance.Phase < 3)
             {
                 OnPhaseEnd();
             }

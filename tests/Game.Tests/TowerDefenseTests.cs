@@ -255,6 +255,26 @@ public class TowerDefenseTests : GameDriver
 	}
 
 	[Fact]
+	public void PlanningAllEndReadyWithNoClashToShowLeadsToTheNextWaveNotPast()
+	{
+		TowerDefenseScene scene = StartAlone();
+		// Green and Yellow (inactive, as the scene alone makes them) are ready at once; Blue, a real
+		// player with nothing to send, gets ready last, at its own decision, ahead of them in the turn
+		TDAIManager.SetAIForPlayer(GameState.GetState(), PlayerColor.Blue, TdPlayerType.Lara);
+		Player(PlayerColor.Blue).SetUnitCount(TdObject.tdoFighter, 0);
+		Player(PlayerColor.Blue).SetUnitCount(TdObject.tdoBomber, 0);
+		int wave = GameState.GetState().GetWaveId();
+		ToPlanning(scene);
+		scene.Corner(PlayerColor.Red).Driver.ReadyButton.OnClick();
+
+		int highest = 0;
+		Assert.True(PlayerLoop.RunUntil(() => (highest = Math.Max(highest, TowerDefense.GetPhase())) > 0 && TowerDefense.GetPhase() == 1, 60 * 90));
+		Assert.Equal(4, highest);
+		Assert.True(PlayerLoop.RunUntil(() => !PauseTimer.IsOff(), 60 * 30));
+		Assert.Equal(wave + 1, GameState.GetState().GetWaveId());
+	}
+
+	[Fact]
 	public void TimeLimitEndsTheGameWithTheStrongestPlayerShownAsWinner()
 	{
 		StartTdFromMenus(new TDGameRunInfo
