@@ -44,9 +44,6 @@ public static class MinigameScenes
 			Obj("o_KWIATEK_new" + i, null, "kwiat" + i);
 		PointsPrefab("prTXTpoints_Crossbow");
 		GameObject dust = Resources.CreatePrefab("pr_dust");
-		GameObject dummy = Resources.CreatePrefab("pr_DUMMYARROW");
-		dummy.AddComponent<MeshRenderer>();
-		dummy.AddComponent<DummyArrow>();
 
 		CrossbowGameControl c = map.AddComponent<CrossbowGameControl>();
 		foreach (string source in new[] { "pause", "bullseye", "buttonPress", "kieratSound", "intro" })
@@ -88,6 +85,10 @@ public static class MinigameScenes
 		c.players = new System.Collections.Generic.List<Transform>();
 		for (int i = 0; i < 4; i++)
 		{
+			// Its own dummy, which a hit figure carries: LudekHit throws it back to the seat whose arrow name it holds.
+			GameObject dummy = Resources.CreatePrefab(ArrowNames[i] + "_DUMMYARROW");
+			dummy.AddComponent<MeshRenderer>();
+			dummy.AddComponent<DummyArrow>();
 			GameObject arrow = Resources.CreatePrefab(ArrowNames[i]);
 			arrow.AddComponent<Rigidbody>();
 			arrow.AddComponent<BoxCollider>();
@@ -185,18 +186,19 @@ public static class MinigameScenes
 		flower.colors = new[] { Color.red, Color.blue, Color.green, Color.yellow };
 		c.flower = flower;
 
-		// A light a seat racing along its own waypoints (25 units apart) to the flower.
+		// A light a seat racing along its own 27 waypoints, 75 units apart, to the flower: the 1950 units
+		// FlowerPlayer measures progress over, past waypoint 22 the last 300 units at 40 or more.
 		for (int i = 0; i < 4; i++)
 		{
 			GameObject path = Obj("Path" + (PlayerColor)i, map.transform);
 			WaypointsDraw draw = path.AddComponent<WaypointsDraw>();
-			draw.waypoints = new Transform[4];
+			draw.waypoints = new Transform[27];
 			for (int w = 0; w < draw.waypoints.Length; w++)
 			{
 				GameObject point = Shown("Waypoint" + w, path.transform);
 				point.AddComponent<Waypoint>();
 				point.GetComponent<Renderer>().enabled = false;
-				point.transform.position = new Vector3(i * 50f, 0f, w * 25f);
+				point.transform.position = new Vector3(i * 50f, 0f, w * 75f);
 				draw.waypoints[w] = point.transform;
 			}
 			GameObject lightGo = Obj("Light" + (PlayerColor)i, map.transform);

@@ -291,17 +291,15 @@ public class MinigameTests : GameDriver
 	{
 		FlowerGameManager game = Start(Minigame.MazeRace).GetComponent<FlowerGameManager>();
 		Assert.True(PlayerLoop.RunUntil(GameManager.IsMiniGameStarted, 2000, 0.05f));
-		// One light after the other races home, tapping as its ring is nearly full.
-		for (int seat = 0; seat < 4; seat++)
+		// The lights race home together within the 70 s, each tapping as its ring is nearly full: Red's fullest, so fastest.
+		float[] tapAt = { 190f, 180f, 170f, 160f };
+		Assert.True(PlayerLoop.RunUntil(() =>
 		{
-			FlowerPlayer light = game.player[seat];
-			for (int taps = 0; !light.isFinished && taps < 10; taps++)
-			{
-				PlayerLoop.RunSeconds(0.85f);
-				Pad((PlayerColor)seat);
-			}
-			Assert.True(PlayerLoop.RunUntil(() => light.isFinished, 300));
-		}
+			for (int seat = 0; seat < 4; seat++)
+				if (Field<float>(game.player[seat], "size") >= tapAt[seat])
+					Pad((PlayerColor)seat);
+			return game.player.All(p => p.isFinished);
+		}, 60 * 70));
 		Assert.True(PlayerLoop.RunUntil(() => LorraTix.scrScoreBoardWin.IsActive, 3000, 0.05f));
 
 		Assert.Equal(new[] { 400, 300, 200, 100 }, game.player.Select(p => p.points));
