@@ -258,6 +258,7 @@ public class TowerDefenseTests : GameDriver
 	public void PlanningAllEndReadyWithNoClashToShowLeadsToTheNextWaveNotPast()
 	{
 		TowerDefenseScene scene = StartAlone();
+		GameState.GetState().SetRunCondition(TdFinishCondition.Endless, 0, SelectMinigameMode.NoMiniGames, PlayerColor.NoPlayer);
 		// Green and Yellow (inactive, as the scene alone makes them) are ready at once; Blue, a real
 		// player with nothing to send, gets ready last, at its own decision, ahead of them in the turn
 		TDAIManager.SetAIForPlayer(GameState.GetState(), PlayerColor.Blue, TdPlayerType.Lara);
