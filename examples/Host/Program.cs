@@ -1,12 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
 /// The start: plays the Unity player's part for the game's scripts. It loads the bootstrap scene,
-/// runs the player loop, passes the user's presses to the game as NGUI's buttons do, and prints the
-/// screen that is up with its labels and buttons.
+/// runs the player loop, passes the user's presses to the game as NGUI's buttons do, and their
+/// touches as the touch screen does (with, for that touch only, the physics engine's ray), and
+/// prints the screen that is up with its labels and buttons.
 /// </summary>
 public static class Program
 {
@@ -16,11 +18,15 @@ public static class Program
   <Screen> <Handler> [value]     press: e.g. 'ScrHome OnPlay', 'ScrGames OnCustom true';
                                  <Screen> may be a path, e.g. 'ScrPlayer/Blue OnJoin'
   slider <Screen>/<path> <0..1>  drag a slider, e.g. 'slider ScrOptions/Music 0.8'
-  check <Screen>/<path>          click a tick box, e.g. 'check ScrPlayer/Red/CPU'
+  check <Screen>/<path>          click a tick box, e.g. 'check ScrPlayer/Red/CPU'; a path may hold
+                                 spaces, and a part may name a row by its label, e.g.
+                                 'check ScrGames/MapList/GameListPanel/GameList/Octopus'
   name <Color> <text>            type a player's name
   avatar <Color> <AvatarType>    turn the circle to an avatar and press that player's Pick
   edit <Property> <0..1>         scenario editor: open a row and drag its slider, e.g. 'edit PhaseDuration 0.75'
-  tap <object path>              touch a game object, e.g. a TD corner's ready button (see the TD view)
+  tap <object path>              touch a game object, e.g. a TD corner's button (the TD view lists them)
+  hold <object path> <seconds>   hold a finger on it, e.g. a pad in CirclePong:
+                                 'hold ScrPads/Red/pivot/PadTwo(Clone)/PadTwo_Left 2'
   wait <seconds>                 let the game run
   wait phase <n>                 let the TD game run until its phase n (1 buying, 2 planning, 3 clash, 4 wave end)
   show                           print the screen again
@@ -38,9 +44,14 @@ Run 'dotnet run --project examples/Host TD' for the tower-defence version, e.g.:
   edit PhaseDuration 0.75                  (60 s)
   ScrScenarioEdit OnNext                   (kept as CustomSpeedrun; the TD game loads)
   wait 5                                   (wave 1, phase 1: buying; the curtain opens)
-  tap TowerDefense scene/GuiCorners/CornerRed/Driver/Ready   (Red is ready)
+  tap CornerRed/Planet/Arms/FighterArm     (Red buys a fighter)
+  tap CornerRed/Planet/Arms/FighterArm     (and another)
+  tap CornerRed/Driver/Ready               (Red is ready)
   wait phase 2                             (once the CPUs are ready too, or time is up: planning)
-  tap TowerDefense scene/GuiCorners/CornerRed/Driver/Ready
+  tap CornerRed/Ghosts/GhostsSet0/GhostFighter   (the arm turns to Blue)
+  tap CornerRed/Ghosts/GhostsSet0/GhostFighter   (a fighter goes at Blue)
+  tap CornerRed/Ghosts/GhostsSet0/GhostFighter   (and another)
+  tap CornerRed/Driver/Ready
   wait phase 4                             (after the clash: the wave's score board)
   ScrScoreBoardTD OnContinue
   wait phase 1                             (wave 2)";
@@ -117,10 +128,13 @@ Run 'dotnet run --project examples/Host TD' for the tower-defence version, e.g.:
 				PlayerLoop.Step();
 				return true;
 			case "slider":
-				Find(words[1]).GetComponent<UISlider>().sliderValue = Parse(words[2]);
+				Find(PathArgument(words, 1)).GetComponent<UISlider>().sliderValue = Parse(LastWord(words));
 				return true;
 			case "check":
-				Find(words[1]).SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+				// a row's tick box may be its child
+				GameObject box = Find(PathArgument(words, 0));
+				UICheckbox tick = box.GetComponentInChildren<UICheckbox>();
+				(tick != null ? tick.gameObject : box).SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 				return true;
 			case "name":
 				ScrPlayerNameLabel name = Find("ScrPlayer/" + words[1] + "/Name").GetComponent<ScrPlayerNameLabel>();
@@ -142,14 +156,10 @@ Run 'dotnet run --project examples/Host TD' for the tower-defence version, e.g.:
 				}
 				return true;
 			case "tap":
-				GameObject touched = GameObject.Find(words[1] + (words.Length > 2 ? " " + words[2] : ""));
-				if (touched == null)
-					throw new ArgumentException("no object " + words[1]);
-				if (TdLocked())
-					throw new InvalidOperationException("the screen is locked: wait");
-				touched.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-				touched.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
-				touched.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+				Touch(Find(PathArgument(words, 0)), 0f);
+				return true;
+			case "hold":
+				Touch(Find(PathArgument(words, 1)), Parse(LastWord(words)));
 				return true;
 			case "avatar":
 				GameObject corner = Find("ScrPlayer/" + words[1]);
@@ -211,25 +221,79 @@ Run 'dotnet run --project examples/Host TD' for the tower-defence version, e.g.:
 	}
 
 	/// <summary>
-	/// A screen by its class name (ScrHome ...), then a path under it.
+	/// The path after the command, which may hold spaces, less its last words (a value).
+	/// </summary>
+	static string PathArgument(string[] words, int valueWords)
+	{
+		string rest = words.Length > 2 ? words[1] + " " + words[2] : words[1];
+		for (int i = 0; i < valueWords; i++)
+			rest = rest.Substring(0, Math.Max(0, rest.LastIndexOf(' ')));
+		return rest;
+	}
+
+	static string LastWord(string[] words)
+	{
+		return words[words.Length - 1].Split(' ').Last();
+	}
+
+	/// <summary>
+	/// A finger on target: Began on one frame, Stationary frames for seconds, Ended on the next, at
+	/// its point on the GUI camera's screen. For that touch the physics engine's ray meets the
+	/// target's collider, or the TD screen lock's, which a ray meets first while it is on. NGUI
+	/// sends what the ray met its press as the touch begins, its release and click as it ends.
+	/// </summary>
+	static void Touch(GameObject target, float seconds)
+	{
+		TdNextWaveCurtain curtain = UnityEngine.Object.FindObjectOfType(typeof(TdNextWaveCurtain)) as TdNextWaveCurtain;
+		Collider met = TdLocked() ? curtain.collider : target.collider;
+		Camera camera = curtain != null ? TowerDefense.GetGuiCamera() : GameManager.GetGuiCamera();
+		Vector3 point = camera.WorldToScreenPoint(target.transform.position);
+		Vector2 at = new Vector2(point.x, point.y);
+		Physics.raycastHandler = (origin, direction, distance) =>
+			met != null && camera.ScreenPointToRay(at).origin == origin ? new RaycastHit(met, origin, 0f) : (RaycastHit?)null;
+		GameObject pressed = met != null ? met.gameObject : target;
+		Input.SetTouches(new Touch(at, TouchPhase.Began));
+		pressed.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		PlayerLoop.Step();
+		for (float t = 0f; t < seconds; t += PlayerLoop.frameStep)
+		{
+			Input.SetTouches(new Touch(at, TouchPhase.Stationary));
+			PlayerLoop.Step();
+		}
+		Input.SetTouches(new Touch(at, TouchPhase.Ended));
+		pressed.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+		pressed.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+		PlayerLoop.Step();
+		Physics.raycastHandler = null;
+	}
+
+	/// <summary>
+	/// A screen by its class name (ScrHome ...) or an object by its name, then a path under it: a part
+	/// names a child or, where rows share one name, a row by its label's text.
 	/// </summary>
 	static GameObject Find(string path)
 	{
 		string[] parts = path.Split(new[] { '/' }, 2);
-		LorraTix screen = null;
+		Transform found = null;
 		foreach (LorraTix candidate in UnityEngine.Object.FindObjectsOfType(typeof(LorraTix)))
 		{
 			if (string.Equals(candidate.GetType().Name, parts[0], StringComparison.OrdinalIgnoreCase))
-				screen = candidate;
+				found = candidate.transform;
 		}
-		if (screen == null)
-			throw new ArgumentException("no screen " + parts[0] + " is up");
-		if (parts.Length == 1)
-			return screen.gameObject;
-		Transform child = screen.transform.Find(parts[1]);
-		if (child == null)
-			throw new ArgumentException("no " + parts[1] + " in " + parts[0]);
-		return child.gameObject;
+		GameObject named = found == null ? GameObject.Find(parts[0]) : null;
+		if (named != null)
+			found = named.transform;
+		if (found == null)
+			throw new ArgumentException("no screen or object " + parts[0] + " is up");
+		foreach (string part in parts.Skip(1).SelectMany(under => under.Split('/')))
+		{
+			Transform next = found.Find(part) ?? found.Cast<Transform>().FirstOrDefault(row => row.GetComponentsInChildren<UILabel>().Any(
+				label => string.Equals(label.text, part, StringComparison.OrdinalIgnoreCase)));
+			if (next == null)
+				throw new ArgumentException("no " + part + " in " + PathOf(found, null));
+			found = next;
+		}
+		return found.gameObject;
 	}
 
 	/// <summary>
@@ -263,7 +327,8 @@ Run 'dotnet run --project examples/Host TD' for the tower-defence version, e.g.:
 				if (string.IsNullOrEmpty(label.text) || parent == null || parent.GetComponent<UIButtonMessage>() != null
 					|| InRow(label.transform))
 					continue;
-				UICheckbox box = parent.GetComponent<UICheckbox>();
+				UICheckbox box = parent.GetComponent<UICheckbox>()
+					?? parent.Cast<Transform>().Select(row => row.GetComponent<UICheckbox>()).FirstOrDefault(row => row != null);
 				string tick = box == null || label.name != "Label" ? "" : box.isChecked ? "[x] " : "[ ] ";
 				Console.WriteLine("  " + tick + PathOf(label.transform, screen.transform) + ": " + label.text.Replace("\n", " "));
 			}
@@ -303,8 +368,10 @@ Run 'dotnet run --project examples/Host TD' for the tower-defence version, e.g.:
 			PlayerColor color = driver.Corner.Color;
 			bool human = TowerDefense.IsHumanPlayer(color);
 			Console.WriteLine("  " + color + " " + driver.NameLabel.text + (human ? "" : " (CPU)")
-				+ ": coins " + driver.CoinsNo.text + ", fuel " + driver.FuelNo.text + (driver.IsReady() ? ", ready" : "")
-				+ (human ? "   ready: tap " + PathOf(driver.ReadyButton.transform, null) : ""));
+				+ ": coins " + driver.CoinsNo.text + ", fuel " + driver.FuelNo.text + (driver.IsReady() ? ", ready" : ""));
+			if (human)
+				Console.WriteLine("    tap|hold: " + string.Join("  ", driver.Corner.GetComponentsInChildren<CornerButton>()
+					.Select(button => PathOf(button.transform, driver.Corner.transform.parent))));
 		}
 		return true;
 	}

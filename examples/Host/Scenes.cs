@@ -406,7 +406,10 @@ public static class Scenes
 		Anim(overlays.goObject, "Take 001");
 		Anim(overlays.readyObject, "Take 001");
 		Prefab<ScrScoreBoardPause>("ScoreBoardPause", "ScoreboardOn", "ScoreboardOff");
-		Prefab<ScrScoreBoardPractise>("scrScoreBoardPractise", "ScoreboardOn", "ScoreboardOff");
+		// the practise scoreboard's buttons send the handlers it has: End ends practise, Restart opens the options
+		ScrScoreBoardPractise practise = Prefab<ScrScoreBoardPractise>("scrScoreBoardPractise", "ScoreboardOn", "ScoreboardOff");
+		practise.EndBtn.GetComponent<UIButtonMessage>().functionName = "OnEndPractise";
+		practise.RestartBtn.GetComponent<UIButtonMessage>().functionName = "OnOptions";
 		Prefab<ScrScoreBoardWin>("ScoreBoardWin", "ScoreboardOn", "ScoreboardOff");
 		Options("Options_in_game");
 

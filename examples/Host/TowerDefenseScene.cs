@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The TowerDefense scene, built in code as the level "TowerDefense" holds it: TowerDefense with its
-/// wave curtain, the four corners (planet, arms, ghost sets, driver, upgrade panel), the managers,
+/// wave curtain, the four corners (planet, arms, ghost sets, planning panel, driver, upgrade panel), the managers,
 /// the clash presenter (TDPhase3, OneClashP3Run and its four corners, the phase-3 bases) and the
 /// prefabs its scripts instantiate (units, counters, effects, the tutorial panel), registered
 /// through Resources once in a world. Art is blank placeholders. The objects are built under one
@@ -153,7 +153,19 @@ public class TowerDefenseScene
 		td.GuiCamera = GuiCamera;
 		curtain.transform.parent = td.transform;
 
+		Colliders(Root.transform);
 		Root.SetActive(true);
+	}
+
+	/// <summary>
+	/// Each touch button (CornerButton) gets the collider that a touch's ray meets, where it has none.
+	/// </summary>
+	static void Colliders(Transform t)
+	{
+		if (t.GetComponent<CornerButton>() != null && t.collider == null)
+			t.gameObject.AddComponent<BoxCollider>();
+		foreach (Transform child in t)
+			Colliders(child);
 	}
 
 	// ---------------------------------------------------------------- prefabs the TD scripts instantiate
@@ -511,6 +523,28 @@ public class TowerDefenseScene
 		planet.Ghosts = ghosts;
 		corner.Ghosts = ghosts;
 
+		// the planning panel: a track an opponent, whose buttons send bombers and fighters that the
+		// base brings back in planning
+		PlanningPanel planning = Add<PlanningPanel>("Planning", c);
+		planning.Panel = panel;
+		planning.MyGuiCorner = corner;
+		planning.Inventory = inventory;
+		planning.MyCamera = GuiCamera;
+		planning.Tracks = new TrackButtons[3];
+		int t = 0;
+		foreach (PlayerColor opponent in Colors)
+		{
+			if (opponent == color)
+				continue;
+			TrackButtons track = Add<TrackButtons>("Track" + opponent, planning.gameObject);
+			track.AttackDirection = opponent;
+			track.Planning = planning;
+			track.BomberButton = Send<SendBomberButton>("Bombers", track, t);
+			track.FighterButton = Send<SendFighterButton>("Fighters", track, t);
+			planning.Tracks[t++] = track;
+		}
+		panel.MyPlanningPanel = planning;
+
 		planet.BombButton = Add<GuiBombButton>("Bomb", planet.gameObject);
 		planet.BombButton.CoinsNo = Add<CoinsDisplay>("Cost", planet.BombButton.gameObject);
 		planet.BombButton.CoinsNo.Text = Add<TextMesh>("Text", planet.BombButton.CoinsNo.gameObject);
@@ -550,8 +584,13 @@ public class TowerDefenseScene
 		driver.ReadyButton.ReadyLight = Go("ReadyLight", driver.ReadyButton.gameObject);
 		driver.ReadyButton.UnreadyLight = Go("UnreadyLight", driver.ReadyButton.gameObject);
 		driver.ReadyButton.Avatar = Model("Avatar", driver.ReadyButton.gameObject);
-		driver.FuelNo = Add<TextMesh>("FuelNo", Go("Fuel", driver.gameObject));
-		driver.CoinsNo = Add<TextMesh>("CoinsNo", Go("Coins", driver.gameObject));
+		// the fuel button (the fuel offers) and the coins button (the upgrade panel) with their numbers
+		GuiFuelButton fuel = Add<GuiFuelButton>("Fuel", driver.gameObject);
+		fuel.Corner = corner;
+		driver.FuelNo = Add<TextMesh>("FuelNo", fuel.gameObject);
+		GuiCoinsButton coins = Add<GuiCoinsButton>("Coins", driver.gameObject);
+		coins.Corner = corner;
+		driver.CoinsNo = Add<TextMesh>("CoinsNo", coins.gameObject);
 		driver.NameLabel = Add<TextMesh>("Name", driver.gameObject);
 		driver.FactoryProduction = Add<TextMesh>("Production", driver.gameObject);
 		driver.SuperPowerName = Add<UILabel>("PowerName", driver.gameObject);
@@ -597,6 +636,24 @@ public class TowerDefenseScene
 		arm.Loses = Add<TextMesh>("Loses", arm.gameObject);
 		arm.Glow = Go("Glow", arm.gameObject);
 		return arm;
+	}
+
+	/// <summary>
+	/// A track's send button: its counter, ghost, losses and selection circle.
+	/// </summary>
+	static T Send<T>(string name, TrackButtons track, int index) where T : SendButton
+	{
+		T b = Add<T>(name, track.gameObject);
+		b.Panel = track.Planning;
+		b.Track = index;
+		b.Counter = Counter(b.gameObject);
+		b.Ghost = Go("Ghost", b.gameObject);
+		b.Loses = Add<TextMesh>("Loses", b.gameObject);
+		b.Circle = Add<SelectCircle>("Circle", b.gameObject);
+		b.Circle.MyColor = track.Planning.Panel.Color;
+		b.Circle.Circle = Model("Ring", b.Circle.gameObject);
+		b.Circle.Glow = Go("Glow", b.Circle.gameObject);
+		return b;
 	}
 
 	static TakeOffAnimation TakeOff(TdObject type, GameObject parent)
