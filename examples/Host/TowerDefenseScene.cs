@@ -2,9 +2,9 @@ using UnityEngine;
 
 /// <summary>
 /// The TowerDefense scene, built in code as the level "TowerDefense" holds it: TowerDefense with its
-/// wave curtain, the four corners (planet, arms, ghost sets, planning panel, driver, upgrade panel), the managers,
-/// the clash presenter (TDPhase3, OneClashP3Run and its four corners, the phase-3 bases) and the
-/// prefabs its scripts instantiate (units, counters, effects, the tutorial panel), registered
+/// wave curtain, the four corners (planet, arms, ghost sets, planning panel, driver, upgrade panel),
+/// the managers, the clash presenter (TDPhase3, OneClashP3Run and its four corners, the phase-3
+/// bases) and the prefabs its scripts instantiate (units, counters, effects, the tutorial panel), registered
 /// through Resources once in a world. Art is blank placeholders. The objects are built under one
 /// inactive root, wired as the scene file would, then the root is activated so Awake runs; Start
 /// runs in the order of making, so TowerDefense is made last: its Start (which starts a game alone
@@ -529,7 +529,6 @@ public class TowerDefenseScene
 		planning.Panel = panel;
 		planning.MyGuiCorner = corner;
 		planning.Inventory = inventory;
-		planning.MyCamera = GuiCamera;
 		planning.Tracks = new TrackButtons[3];
 		int t = 0;
 		foreach (PlayerColor opponent in Colors)
