@@ -401,7 +401,13 @@ public static class Scenes
 		// The screens a minigame runs under (LorraTix.GameScreens), each filled from its fields.
 		Prefab<ScrPads>("Pads");
 		Prefab<ScrTimer>("Timer", "TimerOn", "TimerOff").roundsSprite.gameObject.AddComponent<TweenScale>();
-		Prefab<ScrTutorial>("Tutorial", "TutorialOn", "TutorialOff");
+		// the tutorial's buttons send its four handlers; Skip is the button whose sprites FPG single mode switches
+		ScrTutorial tutorial = PrefabScreen<ScrTutorial>("Tutorial", "TutorialOn", "TutorialOff");
+		Button(tutorial.gameObject, "Play", "OnPlay", "PLAY");
+		Button(tutorial.gameObject, "Practise", "OnPractise", "PRACTISE");
+		tutorial.SkipButton = Button(tutorial.gameObject, "Skip", "OnSkip", "SKIP").AddComponent<UIImageButton>();
+		Button(tutorial.gameObject, "Options", "OnOptions", "OPTIONS");
+		Fill(tutorial);
 		ScrAdditionalUIContainer overlays = Prefab<ScrAdditionalUIContainer>("AdditionalUIContainer");
 		Anim(overlays.goObject, "Take 001");
 		Anim(overlays.readyObject, "Take 001");
@@ -421,13 +427,21 @@ public static class Scenes
 
 	static T Prefab<T>(string name, params string[] clips) where T : LorraTix
 	{
+		T screen = PrefabScreen<T>(name, clips);
+		Fill(screen);
+		return screen;
+	}
+
+	/// <summary>
+	/// An in-game screen's prefab with its script, before its fields are filled.
+	/// </summary>
+	static T PrefabScreen<T>(string name, params string[] clips) where T : LorraTix
+	{
 		GameObject go = Resources.CreatePrefab(LorraTix.ScreenPrefabPath + name);
 		go.AddComponent<TorrovanRotation>();
 		go.AddComponent<AnimationExtras>();
 		Anim(go, clips);
-		T screen = go.AddComponent<T>();
-		Fill(screen);
-		return screen;
+		return go.AddComponent<T>();
 	}
 
 	static void Pad(string name, string[] buttons, params string[] handlers)
