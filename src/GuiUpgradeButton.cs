@@ -37,11 +37,12 @@ public class GuiUpgradeButton : CornerButton
     }
 
     /// <summary>
-    /// Shows the level reached and the price of the next one.
+    /// Shows the level reached and the price of the next one; the game prices no upgrade from
+    /// level 0.
     /// </summary>
     public void SetLevel(int level)
     {
-        SetTexts(level.ToString(), TdGameParamDef.UpgradeCost(UnitType, level + 1).ToString());
+        SetTexts(level.ToString(), level == 0 ? "" : TdGameParamDef.UpgradeCost(UnitType, level + 1).ToString());
     }
 
     public void SetOffer(string label, string price)
