@@ -793,7 +793,7 @@ public class GameManager : LorraTix
             RandomizeMapList();
         }
 
-        if (HowManyRoundsLeft() == -1)//if the number of rounds didn't set
+        if (RoundsNumber == -1)//if the number of rounds didn't set
         {
             this.currentMap = mapList[currentMap];
         }

@@ -102,6 +102,26 @@ public class FrameworkTests : GameDriver
 	}
 
 	[Fact]
+	public void EndlessPlaySkipsFromTheTutorialToTheNextGame()
+	{
+		HomeToGames();
+		ScrGames games = LorraTix.scrGames;
+		games.CustomCheckBox.isChecked = true;
+		foreach (ULorraTixSliderItem item in games.GameList.itemList)
+			item.checkbox.isChecked = item.Type == Minigame.Archery || item.Type == Minigame.Fishing;
+		games.RoundSlider.sliderValue = 1f;   // endless
+		Press(games, "OnPlay");
+		Assert.Equal(-1, LorraTix.gameManager.RoundsNumber);
+		Minigame first = LorraTix.gameManager.currentMap.name;
+
+		Press(LorraTix.scrTutorial, "OnSkip");
+
+		Assert.Equal(2, LorraTix.gameManager.CalculateCurrentRound());
+		Assert.NotEqual(first, LorraTix.gameManager.currentMap.name);
+		Assert.True(LorraTix.scrTutorial.IsActive);
+	}
+
+	[Fact]
 	public void StoreOpensAndGoesBack()
 	{
 		StartGame();
