@@ -17,6 +17,18 @@ public class FrameworkTests : GameDriver
 		Press(LorraTix.scrPlayer, "OnPlay");
 	}
 
+	/// <summary>The games screen with Archery and Fishing ticked in the Custom list and the Rounds slider at rounds.</summary>
+	static ScrGames ArcheryAndFishing(float rounds)
+	{
+		HomeToGames();
+		ScrGames games = LorraTix.scrGames;
+		games.CustomCheckBox.isChecked = true;
+		foreach (ULorraTixSliderItem item in games.GameList.itemList)
+			item.checkbox.isChecked = item.Type == Minigame.Archery || item.Type == Minigame.Fishing;
+		games.RoundSlider.sliderValue = rounds;
+		return games;
+	}
+
 	[Fact]
 	public void GameStartsOnTheHomeScreen()
 	{
@@ -83,13 +95,8 @@ public class FrameworkTests : GameDriver
 	[Fact]
 	public void GamesBuildTheMapListAndStartTheMinigames()
 	{
-		HomeToGames();
-		ScrGames games = LorraTix.scrGames;
-		games.CustomCheckBox.isChecked = true;
+		ScrGames games = ArcheryAndFishing(2f / 7f);   // 3 rounds each
 		Assert.Equal(GameMode.Custom, GameManager.GetGameMode());
-		foreach (ULorraTixSliderItem item in games.GameList.itemList)
-			item.checkbox.isChecked = item.Type == Minigame.Archery || item.Type == Minigame.Fishing;
-		games.RoundSlider.sliderValue = 2f / 7f;   // 3 rounds each
 
 		Press(games, "OnPlay");
 
@@ -104,13 +111,7 @@ public class FrameworkTests : GameDriver
 	[Fact]
 	public void EndlessPlaySkipsFromTheTutorialToTheNextGame()
 	{
-		HomeToGames();
-		ScrGames games = LorraTix.scrGames;
-		games.CustomCheckBox.isChecked = true;
-		foreach (ULorraTixSliderItem item in games.GameList.itemList)
-			item.checkbox.isChecked = item.Type == Minigame.Archery || item.Type == Minigame.Fishing;
-		games.RoundSlider.sliderValue = 1f;   // endless
-		Press(games, "OnPlay");
+		Press(ArcheryAndFishing(1f), "OnPlay");   // endless
 		Assert.Equal(-1, LorraTix.gameManager.RoundsNumber);
 		Minigame first = LorraTix.gameManager.currentMap.name;
 
