@@ -221,8 +221,8 @@ public class AudioManager : Singleton<AudioManager>
     }
 
     /// <summary>
-    /// Waits out the rest of the clip before the fade. The clip name must parse as a Minigame,
-    /// otherwise Enum.Parse throws.
+    /// Waits out the rest of the clip before the fade. The clip name selects whether Torrovan,
+    /// MPD or minigame music continues.
     /// </summary>
     private IEnumerator ResumeLooping()
     {
@@ -236,7 +236,18 @@ public class AudioManager : Singleton<AudioManager>
 		yield return StartCoroutine(FadeMusic(_currentMusic, _currentMusic.volume, 0.0f, fadeLength));
 
         Debug.Log(_currentMusic.clip.name);
-        Minigame minigame = (Minigame)Enum.Parse(typeof(Minigame), _currentMusic.clip.name);
+        string clipName = _currentMusic.clip.name;
+        if (Enum.IsDefined(typeof(TorrovanMusic), clipName))
+        {
+            StartCoroutine(LetsPlayMusic(Path.Combine(Path.Combine("Music", "FamilyPartyGames"), clipName), true));
+            yield break;
+        }
+        if (Enum.IsDefined(typeof(MPDMusic), clipName))
+        {
+            PlayMPDMusic((MPDMusic)Enum.Parse(typeof(MPDMusic), clipName), true);
+            yield break;
+        }
+        Minigame minigame = (Minigame)Enum.Parse(typeof(Minigame), clipName);
 
         PlayMiniGameMusic(minigame, true);
     }
