@@ -77,6 +77,7 @@ public class BigCounter : MonoBehaviour {
 
         foreach (TDcounterClass counter in _counters)
         {
+            counter.StopAllCoroutines();
             counter.transform.localPosition = counter.initialLocalPosition;
             counter.transform.localRotation = counter.initialLocalRotation;
             counter.transform.localScale = counter.initialScale;
@@ -170,9 +171,9 @@ public class BigCounter : MonoBehaviour {
             {
                 if (!Corner.gameObject.activeSelf)
                 {
-                    // The first inactive counter ends the whole loop, so the counters after it are
-                    // not returned.
-                    return;
+                    // An inactive counter is skipped, and the counters after it are still
+                    // returned.
+                    continue;
                 }
                 if (Corner != null)
                 {
