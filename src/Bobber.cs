@@ -252,10 +252,10 @@ public class Bobber : MonoBehaviour
 		// steps never leave it short.
 		while (Time.time < startTime + overTime)
 		{
-			target.localPosition = Vector3.Lerp(source, destination, (Time.time - startTime)/overTime);
+			target.position = Vector3.Lerp(source, destination, (Time.time - startTime)/overTime);
 			yield return null;
 		}
-		target.localPosition = destination;
+		target.position = destination;
 	}
 
 	private void ProcessCurrentState()
