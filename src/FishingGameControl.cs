@@ -333,11 +333,11 @@ public class FishingGameControl: MonoBehaviour {
     }
     //----Falstart--------------
     public void FalstartCPU() {
-        // Picks any slot at random and does nothing if that slot is human, so a false start can
-        // only come from a CPU.
+        // Picks any slot at random and does nothing if that slot is human or has already reacted
+        // this round, so a false start can only come from a CPU that has not.
         int i = Random.Range(0, Gracz.Length);
 
-        if (!Gracz[i].jestCPU) 
+        if (!Gracz[i].jestCPU || Gracz[i].dezaktywacja) 
             return;
 
         // Fires only when k is 0, a 1 in (floor(5*difficulty)+2) chance: 1/2 at difficulty 0 and
