@@ -251,12 +251,13 @@ public class FlowerPlayer : MonoBehaviour {
         }
 	}
 
+    static System.Random sharedRandom = new System.Random();
+
     public int randomize()
     {
-        System.Random rand = new System.Random();
         // At AI level 0 the threshold is 45..169, and at level 1 it is 100..189, since Next
         // excludes the upper bound.
-        int ranNum = rand.Next((int)(45 + flowerGameManager.GetAILevel()*55), (int)(170 + flowerGameManager.GetAILevel()*20));
+        int ranNum = sharedRandom.Next((int)(45 + flowerGameManager.GetAILevel()*55), (int)(170 + flowerGameManager.GetAILevel()*20));
         return ranNum;
     }
 
