@@ -157,7 +157,7 @@ public class FxCriticalPlane : MonoBehaviour {
 	/// </summary>
 	void Detonate()
 	{
-		TDPrefabManager.MakeExplosion(myTarget.position, 0.4f);
+		if(myTarget!=null) TDPrefabManager.MakeExplosion(myTarget.position, 0.4f);
 		
 		if(myTarget!=null && myTarget.parent.gameObject.GetComponent<UnitWithOperations>() && myTarget.parent.gameObject.GetComponent<UnitWithOperations>().DestructOperations.Marked)
 		{
@@ -187,6 +187,7 @@ public class FxCriticalPlane : MonoBehaviour {
 		
 		if(criticalShot.activeSelf)
 		{
+			if(myTarget == null) { Detonate(); return; }
 			float distance = Vector3.Distance(criticalShot.transform.position, myTarget.position);
 			
 			if(steer)
