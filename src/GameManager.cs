@@ -344,7 +344,6 @@ public class GameManager : LorraTix
         {
             PlayerManager.ZeroScoresForAllPlayers();
         }
-        else
         {
             if (BuildSettings.Instance.BuildVersion == BuildSettings.GameVersion.FPGSingle)
             {
