@@ -221,6 +221,7 @@ public class GuiCorner : MonoBehaviour
 
         // A new simulation stops the previous one, and PerformingClicking is set again below.
         StopAllCoroutines();
+        PerformingClicking = false;
         if (BuyBomb)
         {
             if (Planet.BombButton != null)
