@@ -85,14 +85,15 @@ public class MGSnailballBowl : MonoBehaviour
 			}
 
 			// translate scores before adding to total
+			int previousScore = _lastScore;
 			_lastScore = TranslateScores(cnt);
 			// Running total of this ball's points, which EatenByDragon later takes back.
-			_totalScore += TranslateScores(cnt);
+			_totalScore += _lastScore - previousScore;
 
 			ShowScoreText(_lastScore, showSign);
 
 			// update final scores here
-			_control.Player[(int)_color].Score += _lastScore;
+			_control.Player[(int)_color].Score += _lastScore - previousScore;
 			_control.UpdateScores();
 			_scoreTextIsVisible = true;
 		}

@@ -275,6 +275,9 @@ public class MinigameTests : GameDriver
 		Through(red, "portal_4p2");
 		RollTo(red, PlayerColor.Red, 2);
 		Assert.Equal(2, game.Player[0].Score);
+		// Knocked on to its zone 4, it scores zone 4 in place of zone 2.
+		RollTo(red, PlayerColor.Red, 4);
+		Assert.Equal(4, game.Player[0].Score);
 		// Knocked on into the dragon's mouth, the ball gives its points back.
 		Through(red, "finish");
 		Assert.Equal(0, game.Player[0].Score);
