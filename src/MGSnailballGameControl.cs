@@ -28,6 +28,8 @@ public class MGSnailballGameControl : MonoBehaviour
 
         public bool OnZone = false;
 
+        public bool WaitingForBall = false;
+
         public Vector3 InitialPos = Vector3.zero;
         public Quaternion InitialRot = Quaternion.identity;
 
@@ -172,11 +174,20 @@ public class MGSnailballGameControl : MonoBehaviour
     {
         foreach (player p in Player)
         {
+            if (p.WaitingForBall)
+            {
+                StartCoroutine(CreateNewBall((int)p.Color));
+                continue;
+            }
             if (!PlayerManager.IsHumanPlayer(p.Color))
             {
                 StartCoroutine(CpuShoot((int)p.Color));
             }
             p.CanShoot = true;
+        }
+        if (_endPending)
+        {
+            StartCoroutine(EndSnailBall());
         }
     }
 
@@ -192,7 +203,9 @@ public class MGSnailballGameControl : MonoBehaviour
 
     public IEnumerator CreateNewBall(int playerId)
     {
+        Player[playerId].WaitingForBall = true;
         yield return new WaitForSeconds(_shootInterval);
+        Player[playerId].WaitingForBall = false;
 
         // A ball is spawned only while shots remain. The CPU coroutine still starts, but
         // OnPressPadOne ignores it at zero balls.
@@ -330,6 +343,8 @@ public class MGSnailballGameControl : MonoBehaviour
         return true;
     }
 
+    bool _endPending = false;
+
     public void CheckIfEnd()
     {
         if (LastBallShooted())
@@ -344,6 +359,7 @@ public class MGSnailballGameControl : MonoBehaviour
     /// </summary>
     IEnumerator EndSnailBall()
     {
+        _endPending = true;
         float shortTime = 1f;
         yield return new WaitForSeconds(shortTime);
 
@@ -371,6 +387,7 @@ public class MGSnailballGameControl : MonoBehaviour
         _cutScenes.StartOutro();
 
         GameManager.ShowWinner();
+        _endPending = false;
         
     }
 

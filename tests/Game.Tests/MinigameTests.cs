@@ -239,6 +239,9 @@ public class MinigameTests : GameDriver
 				balls.Add(ball);
 			}
 		Assert.Equal(new[] { 31, 4, 18, 4 }, Scores());
+		// A pause and a resume while the end waits on the last shot: the end still comes.
+		Press(LorraTix.scrTimer, "OnPause", 0);
+		Press(LorraTix.scrScoreBoardPause, "OnResume", 0);
 
 		// The last ball is out: the dragon draws the balls home (the test brings them to the finish and to rest).
 		Assert.True(PlayerLoop.RunUntil(GameManager.IsMiniGameFinished, 600));
@@ -270,6 +273,11 @@ public class MinigameTests : GameDriver
 		// a press during the reload does not charge
 		game.OnPressPadOne(0);
 		Assert.False(game.Player[0].IsPressed);
+		// nor after a pause and a resume: the reload runs on, and the shot ball is not shot again
+		Press(LorraTix.scrTimer, "OnPause", 0);
+		Press(LorraTix.scrScoreBoardPause, "OnResume", 0);
+		Assert.True(PlayerLoop.RunUntil(() => game.Player[0].CanShoot, 600));
+		Assert.NotSame(red, game.Player[0].BallControl);
 
 		// Red's ball rolls through Blue's zone-4 portal and its own zone 2: it scores zone 2.
 		Through(red, "portal_4p2");
