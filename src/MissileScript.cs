@@ -104,14 +104,14 @@ public class MissileScript : MonoBehaviour
 	
 	private void PlayAllParticles()
 	{
-		foreach(ParticleSystem ps in particles)
+		foreach(ParticleSystem ps in particles ?? new ParticleSystem[0])
 		{
 			ps.Play();
 		}
 	}
 	private void StopAllParticles()
 	{
-		foreach(ParticleSystem ps in particles)
+		foreach(ParticleSystem ps in particles ?? new ParticleSystem[0])
 		{
 			ps.Stop();
 		}
@@ -239,7 +239,10 @@ public class MissileScript : MonoBehaviour
 		
 		// The model is hidden rather than destroyed so the smoke trail can fade during
 		// delayedDestroy.
-		projectile.GetComponentInChildren<Renderer>().enabled = false;
+		if(projectile != null)
+		{
+			projectile.GetComponentInChildren<Renderer>().enabled = false;
+		}
 		
 		TDPrefabManager.MakeExplosion(targetPoint, 0.25f);
 		StopAllParticles();
@@ -289,7 +292,10 @@ public class MissileScript : MonoBehaviour
 		float myTime = distance / maxSpeed;
 		
 		yield return new WaitForSeconds(myTime);
-		Detonate();
+		if(!isDetonated)
+		{
+			Detonate();
+		}
 	}
 	
 	private void SetTargetDirection(Vector3 tmpTargetGO)
