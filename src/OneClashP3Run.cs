@@ -142,7 +142,7 @@ public class OneClashP3Run : MonoBehaviour
             {
                 Corners[(int)attacker.Player].StartClash(attacker.Player, ClashDefender,
                     CornerType.Attacker, attacker.Fighters, attacker.Bombers, attacker.Artilery,
-                    attacker.FightersLevel, attacker.BombersLevel, attacker.ArtileryLevel, attacker.Fuel, attacker.Coins, Corners[(int)ClashDefender]);
+                    attacker.FightersLevel, attacker.BombersLevel, attacker.ArtileryLevel, attacker.Coins, attacker.Fuel, Corners[(int)ClashDefender]);
                 // All attackers pointer to defender.
             }
         }
