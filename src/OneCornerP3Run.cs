@@ -564,9 +564,9 @@ public class OneCornerP3Run : MonoBehaviour {
         ActSubPhase = ClashSubPhase.Bombers;
         _artilery = false;
 
-        // SetRCounter runs before the null test on PanelUnits, so a missing panel fails here.
-        PanelUnits.SetRCounter(BombingDesc.BombersSurvived);
+        // SetRCounter runs only when PanelUnits is present.
         if (PanelUnits) {
+            PanelUnits.SetRCounter(BombingDesc.BombersSurvived);
             PanelUnits.TranslateIcon(
                 PanelUnits.RightIcon,
                 PanelClash.LeftIcon,
@@ -664,6 +664,8 @@ public class OneCornerP3Run : MonoBehaviour {
         // If one side is already empty, the normal step shows nothing. The counts keep their
         // values after the critical step.
         if (Values.Left == 0 || Values.Right == 0) {
+            SetOurUnitCountInPanelUnits(Sequence.Left.UnitType, Values.Left);
+            UpdateOurUnitCountVariables(Values.Left, Sequence.Left.UnitType, Type == CornerType.Defender);
             yield break;
         }
 
