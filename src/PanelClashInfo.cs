@@ -119,7 +119,8 @@ public class PanelClashInfo : MonoBehaviour
         // OnEnable runs only if the object was inactive. It clears the panel and schedules the
         // right icon's reveal.
         gameObject.SetActive(true);
-        LeftIcon.gameObject.SetActive(true);
+        if (LeftIcon != null)
+            LeftIcon.gameObject.SetActive(true);
         RightIcon.gameObject.SetActive(false);
         RightIcon.SetUnitCount(RightUnitCount);
 
