@@ -90,6 +90,7 @@ public class PanelResourcesInfo : MonoBehaviour {
 	
 	public void RefreshFuelAndCoinsFinal(){
 		Coins = CoinFinal;
+		Fuel = FuelFinal;
 	}
 	
 	public void FuelChanged(int Value, float Duration, PanelResourcesInfo DefenderPanelResources) {
