@@ -63,7 +63,7 @@ public class PlaneDestruct : MonoBehaviour
 		// Parenting and then unparenting copies this object's scale, and the wreck then outlives
 		// this plane.
 		tank.transform.parent = transform;
-		tank.transform.localScale = transform.localScale;
+		tank.transform.localScale = Vector3.one;
 		
 		tank.transform.parent = null;
 		
