@@ -174,13 +174,15 @@ public class Player
 
         if(PlayerPrefs.HasKey(Color + "Avatar"))
         {
-            // GetAvatarById returns null for an unknown id, and the next lines use the result
-            // without a check.
+            // GetAvatarById returns null for an unknown id, and such an id is then ignored.
             Avatar avatar = AvatarManager.GetAvatarById(PlayerPrefs.GetInt(Color + "Avatar"));
 
-            this.PlayerAvatar = avatar;
-            avatar.Taken = true;
-            this.PlayerAvatarRandom = false;
+            if (avatar != null)
+            {
+                this.PlayerAvatar = avatar;
+                avatar.Taken = true;
+                this.PlayerAvatarRandom = false;
+            }
         }
     }
 
