@@ -98,7 +98,7 @@ public class RepeatButton : MonoBehaviour
     {
         foreach (Touch tap in Input.touches)
         {
-            if (tap.phase == TouchPhase.Moved || tap.phase == TouchPhase.Stationary)
+            if (tap.phase == TouchPhase.Began || tap.phase == TouchPhase.Moved || tap.phase == TouchPhase.Stationary)
             {
                 if (IsFingerOver(tap.position))
                 {
