@@ -338,6 +338,7 @@ public class ScrGames : LorraTix
         }
         else
         {
+            GameList.Clear();
             SetGameList();
         }
 
