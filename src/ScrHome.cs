@@ -12,6 +12,7 @@ public class ScrHome : LorraTix
     public GameObject continueButton;
 	public GameObject SoloCompaignButton;
 	public UILabel TitleLabel;
+	private bool labelsScaled = false;
 
     public override void Awake()
     {
@@ -36,10 +37,11 @@ public class ScrHome : LorraTix
 			foreach(UILabel label in labels) 
 			{
 				label.text = "Get More\nGames";
-				// Each call scales the labels down again, so they get smaller by 2% every time the
-				// home screen is shown.
-				label.transform.localScale *= 0.98f;
+				// The labels are scaled down by 2% once, the first time the home screen is shown.
+				if (!labelsScaled)
+					label.transform.localScale *= 0.98f;
 			}
+			labelsScaled = true;
 	
 			if (GameManager.IsFPGsingleModeOn())
             {
