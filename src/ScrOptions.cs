@@ -142,21 +142,21 @@ public class ScrOptions : LorraTix
         // The slider runs from 0 to 1 and is shown as 0 to 10, e.g. 0.5 reads "5". The label
         // follows the thumb and sits 3 units nearer in z.
         music_val_Label.text = (sliderMusic.sliderValue * 10).ToString();
-        music_val_Label.transform.localPosition = new Vector3(sliderMusic.thumb.localPosition.x, sliderMusic.thumb.localPosition.y, music_val_Label.transform.localPosition.z - 3);
+        music_val_Label.transform.localPosition = new Vector3(sliderMusic.thumb.localPosition.x, sliderMusic.thumb.localPosition.y, sliderMusic.thumb.localPosition.z - 3);
 
     }
 
     public void SetSoundLabelToSlider()
     {
         sound_val_Label.text = (sliderSound.sliderValue * 10).ToString();
-        sound_val_Label.transform.localPosition = new Vector3(sliderSound.thumb.localPosition.x, sliderSound.thumb.localPosition.y, sound_val_Label.transform.localPosition.z - 3);
+        sound_val_Label.transform.localPosition = new Vector3(sliderSound.thumb.localPosition.x, sliderSound.thumb.localPosition.y, sliderSound.thumb.localPosition.z - 3);
 
     }
 
     public void SetCPULabelToSlider()
     {
         CPU_val_Label.text = (sliderAI.sliderValue * 10).ToString();
-        CPU_val_Label.transform.localPosition = new Vector3(sliderAI.thumb.localPosition.x, sliderAI.thumb.localPosition.y, CPU_val_Label.transform.localPosition.z - 3);
+        CPU_val_Label.transform.localPosition = new Vector3(sliderAI.thumb.localPosition.x, sliderAI.thumb.localPosition.y, sliderAI.thumb.localPosition.z - 3);
     }
 
     public override void Show()
