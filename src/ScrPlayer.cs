@@ -368,7 +368,10 @@ public class ScrPlayerCorner : MonoBehaviour {
 		if( activeItem ) {
 			activeItem.OnPick( color );
 		} else if (curPlayer.HasAvatar()) {
-            activeItem.OnPick(color);
+            activeItem = items.GetItemByType( curPlayer.GetAvatarType() );
+            if( activeItem ) {
+                activeItem.OnPick(color);
+            }
         }
         PlayerTexture.renderer.material.mainTexture = PlayerManager.GetAvatarTextureForPlayer( color, TextureType.Big ) as Texture;
         PlayerTexture.SetActive( true );
