@@ -11,6 +11,7 @@ public class ScrScenarioSelect : LorraTix
     private UICheckbox[] checkBoxes;
     public UISlider[] sliders;
     public GameObject EditButton;
+    private int tweenGeneration;
     private enum Buttons
     {
         Next,
@@ -179,10 +180,10 @@ public class ScrScenarioSelect : LorraTix
             sli.gameObject.SetActive(false);
         }
         sliders[sla].gameObject.SetActive(true);
-        // Runs before the default parameters are assigned below, so whatever OnSliderChange loads
-        // is then replaced by the default scenario.
-        OnSliderChange(sliders[sla].sliderValue);
         ScrGameModeSelect.info.RunScenario = ScenarioGenerator.CreateUserParams(ScenarioType.EasyComeEasyGo);
+        // Runs after the default parameters are assigned, so OnSliderChange looks up the custom
+        // file under this scenario's name.
+        OnSliderChange(sliders[sla].sliderValue);
         Debug.Log("OnSelectEasyGo");
     }
 
@@ -203,8 +204,8 @@ public class ScrScenarioSelect : LorraTix
             sli.gameObject.SetActive(false);
         }
         sliders[sla].gameObject.SetActive(true);
-        OnSliderChange(sliders[sla].sliderValue);
         ScrGameModeSelect.info.RunScenario = ScenarioGenerator.CreateUserParams(ScenarioType.MathWizzard);
+        OnSliderChange(sliders[sla].sliderValue);
         Debug.Log("MathWizard");
     }
 
@@ -225,8 +226,8 @@ public class ScrScenarioSelect : LorraTix
         float[] newPos = { 0.6f, 0.4f, 0.2f, -0.2f, -0.4f };
         RepostionScenarioSelectList(newPos);
         sliders[sla].gameObject.SetActive(true);
-        OnSliderChange(sliders[sla].sliderValue);
         ScrGameModeSelect.info.RunScenario = ScenarioGenerator.CreateUserParams(ScenarioType.SpeedRun);
+        OnSliderChange(sliders[sla].sliderValue);
     }
 
     private void OnSelectBlackHole(bool isChecked)
@@ -246,8 +247,8 @@ public class ScrScenarioSelect : LorraTix
         float[] newPos = { 0.6f, 0.4f, 0.2f, 0f, -0.4f };
         RepostionScenarioSelectList(newPos);
         sliders[sla].gameObject.SetActive(true);
-        OnSliderChange(sliders[sla].sliderValue);
         ScrGameModeSelect.info.RunScenario = ScenarioGenerator.CreateUserParams(ScenarioType.BlackHole);
+        OnSliderChange(sliders[sla].sliderValue);
     }
 
     private void OnSelectLawAndOrder(bool isChecked)
@@ -268,8 +269,8 @@ public class ScrScenarioSelect : LorraTix
         float[] newPos = { 0.6f, 0.4f, 0.2f, 0.0f, -0.2f };
         RepostionScenarioSelectList(newPos);
         sliders[sla].gameObject.SetActive(true);
-        OnSliderChange(sliders[sla].sliderValue);
         ScrGameModeSelect.info.RunScenario = ScenarioGenerator.CreateUserParams(ScenarioType.LawAndOrder);
+        OnSliderChange(sliders[sla].sliderValue);
     }
 
     /// <summary>
@@ -281,6 +282,7 @@ public class ScrScenarioSelect : LorraTix
         if (value == 0.0f)
         {
             EditButton.SetActive(false);
+            ScrGameModeSelect.info.RunScenario = ScenarioGenerator.CreateUserParams(ScrGameModeSelect.info.RunScenario.Scenario);
         }
         else
         {
@@ -305,13 +307,13 @@ public class ScrScenarioSelect : LorraTix
     }
 
     /// <summary>
-    /// Stops every running coroutine on this object, not only earlier tweens, so two tweens never
-    /// fight over the same transform. positions must not be longer than checkBoxes.
+    /// Supersedes every earlier tween, so two tweens never fight over the same transform. positions
+    /// must not be longer than checkBoxes.
     /// </summary>
     private void RepostionScenarioSelectList(float[] positions)
     {
         float time = 0.33f;
-        StopAllCoroutines();
+        tweenGeneration++;
         for (int i = 0; i < positions.Length; i++)
         {
             StartCoroutine(ChangingPosition(checkBoxes[i].transform, checkBoxes[i].transform.localPosition, new Vector3(-0.5f, positions[i], 0), time));
@@ -325,10 +327,15 @@ public class ScrScenarioSelect : LorraTix
     private IEnumerator ChangingPosition(Transform target, Vector3 source, Vector3 destination, float overTime)
     {
         float startTime = Time.time;
+        int generation = tweenGeneration;
         while (Time.time < startTime + overTime)
         {
             target.localPosition = Vector3.Lerp(source, destination, (Time.time - startTime)/overTime);
             yield return null;
+            if (generation != tweenGeneration)
+            {
+                yield break;
+            }
         }
         target.localPosition = destination;
     }

@@ -198,7 +198,18 @@ public class FrameworkTests : GameDriver
 		select = LorraTix.scrScenarioSelect;
 		Assert.True(select.transform.Find("List/SpeedRun").GetComponent<UICheckbox>().isChecked);
 		Assert.Equal(1f, select.sliders[2].sliderValue);
-		Press(select, "OnEdit");
+		// The slider back at 0 hands over the preset.
+		select.sliders[2].sliderValue = 0;
+		Assert.Equal(10, ScrGameModeSelect.info.RunScenario.PhaseDuration);
+		select.sliders[2].sliderValue = 1;
+		// Edit, and while the screen closes, another scenario and SpeedRun again, its slider on the
+		// custom step: SpeedRun hands over its custom copy, and the edit screen still opens.
+		Press(select, "OnEdit", 0);
+		Press(select.transform.Find("List/EasyComeEasyGo").GetComponent<UICheckbox>(), "OnClick", 0);
+		Press(select.transform.Find("List/SpeedRun").GetComponent<UICheckbox>(), "OnClick", 0);
+		Assert.Equal(60, ScrGameModeSelect.info.RunScenario.PhaseDuration);
+		Settle();
+		Assert.True(LorraTix.scrScenarioEdit.IsActive);
 		Assert.Equal(60, ScrGameModeSelect.info.RunScenario.PhaseDuration);
 		Assert.Equal("99", Row(ScrScenarioEdit.PropertiesTypes.CoinsAtStart).StateText.text);
 		Press(LorraTix.scrScenarioEdit, "OnNext");
