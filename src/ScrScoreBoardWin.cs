@@ -22,6 +22,9 @@ public class ScrScoreBoardWin : LorraTix
 	// Stany
 	private int currentStateID;
 	
+	// Czy tablica jest już zamykana.
+	private bool isClosing;
+	
 	// Automat.
 	private enum Buttons
 	{
@@ -51,6 +54,8 @@ public class ScrScoreBoardWin : LorraTix
 	
 	public void OnSkip ()
 	{	
+		if (isClosing) return;
+		isClosing = true;
 		StartCoroutine (ScoreBoardWinOff(Buttons.Skip));
 	}
 	
@@ -94,7 +99,11 @@ public class ScrScoreBoardWin : LorraTix
                 currentStateID++;
 			break;
             case 1: // Przechodzenie diatmentów na punkty
-                if (GameManager.IsTowerDefenceOn()) StartCoroutine(ScoreBoardWinOff(Buttons.TowerDefenceReturn));
+                if (GameManager.IsTowerDefenceOn())
+                {
+                    StartCoroutine(ScoreBoardWinOff(Buttons.TowerDefenceReturn));
+                    currentStateID = 4;
+                }
                 else 
                 {
                     Debug.Log(" state 2 / diaments to coins ");
@@ -342,6 +351,7 @@ public class ScrScoreBoardWin : LorraTix
 	
 		counter = 0;
         currentStateID = 0;
+        isClosing = false;
 		
 		text.text = "WINNER";
 		
