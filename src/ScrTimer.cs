@@ -187,8 +187,8 @@ public class ScrTimer : LorraTix
         
         //set sprite to next round
         ActualRound += maxRoundCount / roundCount;
-        // The texture index is one below ActualRound.
-        roundsSprite.mainTexture = Resources.Load("btn_rundyCut_x10_" + (ActualRound - 1)) as Texture;
+        // The texture index matches ActualRound.
+        roundsSprite.mainTexture = Resources.Load("btn_rundyCut_x10_" + ActualRound) as Texture;
         roundsSprite.MakePixelPerfect();
     }
 
