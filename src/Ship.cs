@@ -141,7 +141,7 @@ public class Ship : MonoBehaviour, IComparable<Ship>
         wraked = true;
         RealPosition.StopAllCoroutines();
         // Slow motion during the sinking; it is set back to 1 near the end of the animation. If
-        // the animation stops before 0.9, Time.timeScale stays at 0.1.
+        // the animation stops before 0.9, it is set back to 1 when the ship is destroyed.
         Time.timeScale = 0.1f;
         transform.parent = null;
         Ship3DModel.animation["statek_ginie"].speed = 5;
@@ -168,6 +168,14 @@ public class Ship : MonoBehaviour, IComparable<Ship>
         }
 
         Destroy(gameObject);
+    }
+
+    void OnDestroy()
+    {
+        if (wraked && Time.timeScale == 0.1f)
+        {
+            Time.timeScale = 1;
+        }
     }
     public void SetPlace()
     {
@@ -210,14 +218,11 @@ public class Ship : MonoBehaviour, IComparable<Ship>
         }
     }
     /// <summary>
-    /// Sorts healthier ships first. It never returns 0, even for equal health, which sorting code
-    /// expecting a consistent comparison may not handle well.
+    /// Sorts healthier ships first. Ships with equal health compare as 0.
     /// </summary>
     public int CompareTo(Ship otherShip)
     {
-        if (shipLive < otherShip.shipLive)
-            return 1;
-        return -1;
+        return otherShip.shipLive.CompareTo(shipLive);
     }
 
 }

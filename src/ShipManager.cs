@@ -28,8 +28,7 @@ public static class ShipManager
     }
 
     /// <summary>
-    /// An insertion sort with Ship.CompareTo: healthiest first, ships of equal health in seat order
-    /// (CompareTo never answers 0, which List.Sort is not made for).
+    /// An insertion sort with Ship.CompareTo: healthiest first, ships of equal health in seat order.
     /// </summary>
     static List<Ship> Ordered(List<Ship> ships)
     {
@@ -37,7 +36,7 @@ public static class ShipManager
         foreach (Ship ship in ships)
         {
             int i = 0;
-            while (i < ordered.Count && ordered[i].CompareTo(ship) < 0)
+            while (i < ordered.Count && ordered[i].CompareTo(ship) <= 0)
             {
                 i++;
             }
