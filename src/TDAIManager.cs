@@ -283,11 +283,11 @@ public class TDAIManager  : MonoBehaviour
             int WorkingInvocationIndex  = ForceAction ? (PhaseInvocationCount - 1) : PhaseId;
             if (MakeAction && WorldState.UseAIPlanning(color, WorkingInvocationIndex, PhaseInvocationCount, ref DestinationPlanet, ref TrackDir, ref TrackType))
             {
-                // An empty target or the player's own planet ends the whole method, so AIs later
-                // in the loop get no planning on this call.
+                // An empty target or the player's own planet skips this AI, and the loop moves on
+                // to the next one.
                 if ((DestinationPlanet == PlayerColor.NoPlayer) || (DestinationPlanet == color))
                 {
-                    return;
+                    continue;
                 }
 
                 CornerManager.GetPanelByColor(color).MyPlanet.Ghosts.GetGhostSetByColor(DestinationPlanet).OnCPUClick(TrackDir, TrackType);
