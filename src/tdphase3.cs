@@ -229,7 +229,7 @@ public class TDPhase3 : MonoBehaviour {
         // StartSimulation or MakeNextStep.
         Instance.StartSimulation();
         CornerManager.UpdatePlayersState();
-        Instance.RunningPhase3 = true;
+        Instance.RunningPhase3 = Instance.PlayerNumber >= 0;
     }
 
     static public void EndPhase3() {

@@ -273,6 +273,14 @@ public class TowerDefenseTests : GameDriver
 		Assert.Equal(4, highest);
 		Assert.True(PlayerLoop.RunUntil(() => !PauseTimer.IsOff(), 60 * 30));
 		Assert.Equal(wave + 1, GameState.GetState().GetWaveId());
+
+		// Again, and Red's ready button pressed at the wave's end has no clash to continue.
+		ToPlanning(scene);
+		scene.Corner(PlayerColor.Red).Driver.ReadyButton.OnClick();
+		Assert.True(PlayerLoop.RunUntil(() => TowerDefense.GetPhase() == 4, 60 * 90));
+		scene.Corner(PlayerColor.Red).Driver.ReadyButton.OnClick();
+		Assert.True(PlayerLoop.RunUntil(() => TowerDefense.GetPhase() == 1 && !PauseTimer.IsOff(), 60 * 30));
+		Assert.Equal(wave + 2, GameState.GetState().GetWaveId());
 	}
 
 	[Fact]
