@@ -199,7 +199,7 @@ public class ArrowsGameController : LorraTix {
 	{
 		// If there were no AI decisions, both divisions are float divisions by zero, so the log
 		// shows NaN instead of throwing.
-		DebugLayer.SendLog("AI avg correct = " + (100f*AICorrectDecisionsCount/AIDecisionsCount).ToString("F")+" %, avg cycle: "+((float)AIDecideCycleSum/(float)AIDecisionsCount).ToString("F"), DebugLayer.MessagePriority.LEVEL_2);
+		DebugLayer.SendLog("AI avg correct = " + (100f*AICorrectDecisionsCount/AIDecisionsCount).ToString("F")+" %, avg cycle: "+(AIDecideCycleSum / (float)AIDecisionsCount).ToString("F"), DebugLayer.MessagePriority.LEVEL_2);
 	}
 	
 	public override void Awake()

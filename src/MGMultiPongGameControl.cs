@@ -72,7 +72,7 @@ public class MGMultiPongGameControl : MonoBehaviour
         {
             player[i].color = (PlayerColor) i;
             player[i].SetPlayerMaxMinAngles();
-            player[i].lives = (int) GameManager.GetItemsCount();
+            player[i].lives = GameManager.GetItemsCount();
             player[i].protection = walls[i];
             player[i].speedCoeff = configuration.speedCoeff;
             player[i].assistantSpeedCoeff = configuration.assistantSpeedCoeff;

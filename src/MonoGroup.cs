@@ -236,7 +236,7 @@ public class MonoGroup
                 }
                 else
                 {
-                    DestroyCount = (int)(DestroyCount / 2);
+                    DestroyCount = DestroyCount / 2;
                 }
             }
 

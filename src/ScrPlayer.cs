@@ -373,7 +373,7 @@ public class ScrPlayerCorner : MonoBehaviour {
                 activeItem.OnPick(color);
             }
         }
-        PlayerTexture.renderer.material.mainTexture = PlayerManager.GetAvatarTextureForPlayer( color, TextureType.Big ) as Texture;
+        PlayerTexture.renderer.material.mainTexture = PlayerManager.GetAvatarTextureForPlayer( color, TextureType.Big );
         PlayerTexture.SetActive( true );
         ChangeDescription( avatar );
     }

@@ -416,7 +416,7 @@ public class ScrScenarioEdit : LorraTix
 	public TdGameUserParams LoadCustomScenario()
 	{
 		DebugLayer.SendLog("LoadCustomScenario", DebugLayer.MessagePriority.LEVEL_2);
-        TdGameUserParams Cs = (TdGameUserParams)Serializer.Load<TdGameUserParams>("Custom" + ScrGameModeSelect.info.RunScenario.Name);
+        TdGameUserParams Cs = Serializer.Load<TdGameUserParams>("Custom" + ScrGameModeSelect.info.RunScenario.Name);
 		return Cs;
 	}
 

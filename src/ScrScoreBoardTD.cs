@@ -210,7 +210,7 @@ public class ScrScoreBoardTD : LorraTix {
 			// Each bar is the row's power divided by the leader's power, which is at index 0 after
 			// the reverse. Example: powers 80, 40, 40, 0 give fills 1, 0.5, 0.5, 0. A leader with
 			// power 0 makes this divide 0 by 0.
-			scoreItems[i].SetPowerBar((float)scoreItems[i].GetPlayerPower() / (float)scoreItems[0].GetPlayerPower());
+			scoreItems[i].SetPowerBar(scoreItems[i].GetPlayerPower() / (float)scoreItems[0].GetPlayerPower());
 			// Equal powers share a place, and the next distinct power takes the next number with
 			// no gap. Example: powers 80, 40, 40, 10 give places 1, 2, 2, 3.
 			if (i == 0 || scoreItems[i-1].GetPlayerPower() > scoreItems[i].GetPlayerPower())
@@ -260,7 +260,7 @@ public class ScrScoreBoardTD : LorraTix {
         // must match PlayerObjects order.
         for (int i = 0; i < 4; ++i)
         {
-            TdPlayerDef player = GameModel.PlayerObjects[(int)i];
+            TdPlayerDef player = GameModel.PlayerObjects[i];
             // After a wave, unit columns show losses as negative numbers and the other columns
             // show what was earned, with signs forced on. Otherwise the columns show current
             // totals, and the critical values are 0, which leaves the critical bars empty.
@@ -640,7 +640,7 @@ public class ScrScoreBoardTD : LorraTix {
         {
             if (critical == 0 || normal == 0)
                 return 0f;
-            float value = (float)critical / (float)normal;
+            float value = critical / (float)normal;
             return value;
         }
 

@@ -51,7 +51,7 @@ public class TdClashAlgorithm
     }
     else
     {
-      bonus = (float)AttackerLevelBonus;
+      bonus = AttackerLevelBonus;
     }
     return (float)TdClashAlgorithm.Instance.ClashesDef[(int)Attacker, (int)Defender].GetLoosePercent(bonus, true, RandomResultLevel);
   }

@@ -285,8 +285,8 @@ public class TdClashProcess
         int DefenderFighers = Units.Defender.Objects[(int)TdObject.tdoFighter].Count;
         int DefenderArtilery = Units.Defender.Objects[(int)TdObject.tdoArtilery].Count;
 
-        float FiFraction = ((float)DefenderFighers) / ((float)DefenderAttackersCount);
-        float ArFraction = (float)DefenderArtilery / ((float)DefenderAttackersCount);
+        float FiFraction = DefenderFighers / ((float)DefenderAttackersCount);
+        float ArFraction = DefenderArtilery / ((float)DefenderAttackersCount);
 
         int ArCount = DefenderArtilery;
         int FiCount = DefenderFighers;
@@ -560,8 +560,8 @@ public class TdClashProcess
         if (deftotal == 0)
             deftotal = 1;
 
-        float atty = (float)atttotal / (float)attackTypeCount;
-        float defy = (float)DefendTypeCount/(float)deftotal;
+        float atty = atttotal / (float)attackTypeCount;
+        float defy = DefendTypeCount / (float)deftotal;
         // Half from attacker survival rate, half from defender loss rate. E.g. 80% attackers left,
         // 40% defence left: 0.5·0.8 + 0.5·0.6 = 0.7 of BaseCoins.
         float coins_probability = (0.5f * atty + 0.5f * (1f - defy));
@@ -854,7 +854,7 @@ public class TdClashProcess
 
                 // The bonus closes that fraction of the gap to 1: chance 0.4 with bonus 0.5
                 // becomes 0.7.
-                CriticalChance += (1.0f - CriticalChance) * ((float)ForGroup.CriticalBonus);
+                CriticalChance += (1.0f - CriticalChance) * ForGroup.CriticalBonus;
                 if (VocalAnswer)
                     A.Write("Bonuses: = " + ForGroup.CriticalBonus + ", critical: " + CriticalChance,2);
 
@@ -862,7 +862,7 @@ public class TdClashProcess
         }
         else
         {
-            CriticalChance = (float)ForGroup.ForceCritical;
+            CriticalChance = ForGroup.ForceCritical;
         }
 
         //На критический удар кручу барабан

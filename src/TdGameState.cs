@@ -743,7 +743,7 @@ public class TdGameState
         int Lost = Defender.BaseCoins - NewCoinsCount;
         if (Lost == 0)
             return;
-        float Experience = ((float)Lost) / ((float)Defender.BaseCoins);
+        float Experience = Lost / ((float)Defender.BaseCoins);
         Defender.Stat.CoinsLost += Lost;
         Defender.BaseCoins = NewCoinsCount;
         Defender.LostCoinsCriticalBonus = Experience + 0.1f;

@@ -529,7 +529,7 @@ public class TdPlayerDef
             return 0.0f;
         // Fraction of units lost this wave, e.g. 3 lost with 9 left gives 0.25. Returns 0 when
         // there were no units at all.
-        return ((float)allLoses / (float)(allUnits + allLoses));
+        return (allLoses / (float)(allUnits + allLoses));
     }
 
 	public void AssignExtraSuperpower(TdSuperpower Superpower)

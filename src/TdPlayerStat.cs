@@ -33,6 +33,6 @@ public class TdPlayerStat
                 "\tBombers lost bombed: " + BombersDestroyed +
                 "\r\nSmart attack: " + SmartAttackSaldo + "(" + SmartAttackCount + ")" +
                 "\tDumb attack: " + DumbAttackSaldo + "(" + DumbAttackCount +
-                "\r\nAttack count: " + AttackCount + ", avg critical chance: " + (AllCriticalSum / AttackCount) + ", actual critical freq: " + ((float)CriticalCount / (float)AttackCount) + ")";
+                "\r\nAttack count: " + AttackCount + ", avg critical chance: " + (AllCriticalSum / AttackCount) + ", actual critical freq: " + (CriticalCount / (float)AttackCount) + ")";
     }
 }

@@ -299,7 +299,7 @@ public class TdRunTutorialGuide : MonoBehaviour
         // losses add up: a later step starts from what earlier steps left.
         AttUnits.DestroyUnits(AttLostCount, DefUnits, false, false, out AttLostCount, out AttMaxShots);
 
-        RunInfo[(int)Attacker].Hit((TdObject)AttUnitType, (TdObject)DefUnitType, true, AttLostCount, false, AttMaxShots);
+        RunInfo[(int)Attacker].Hit(AttUnitType, DefUnitType, true, AttLostCount, false, AttMaxShots);
 
         // In the Mid phase against artillery, the defender's losses are not recorded as a hit.
         // Only the attacker's losses from that clash appear in the history.
@@ -308,7 +308,7 @@ public class TdRunTutorialGuide : MonoBehaviour
         }
         else
         {
-            RunInfo[(int)Attacker].Hit((TdObject)AttUnitType, (TdObject)DefUnitType, false, DefLostCount, false, DefMaxShots);
+            RunInfo[(int)Attacker].Hit(AttUnitType, DefUnitType, false, DefLostCount, false, DefMaxShots);
 
         }
     }

@@ -40,7 +40,7 @@ public class TdTutorialGuide : Singleton<TdTutorialGuide>
         // A fresh panel is instantiated for every step and destroyed at the end of the coroutine,
         // so no panel state carries over between steps.
         GuiTutorialPanel panel =
-            ((UnityEngine.Object) Instantiate(Resources.Load("gui_tutorial_panel")) as GameObject).
+            (Instantiate(Resources.Load("gui_tutorial_panel")) as GameObject).
                 GetComponent<GuiTutorialPanel>();
 
         // CurrentStep is zero-based, while the panel shows a one-based number. For example,

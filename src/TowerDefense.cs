@@ -347,7 +347,7 @@ public class TowerDefense : LorraTix
 
             // Exactly one corner, HumanCorner, becomes human. Corners that are neither human nor
             // the prime AI are made inactive.
-            Player.IsHumanPlayer = ((PlayerColor) NewGameSetup.HumanCorner) == (PlayerColor) i;
+            Player.IsHumanPlayer = NewGameSetup.HumanCorner == (PlayerColor) i;
 
             if (i == (int) NewGameSetup.AIPrimeCorner)
             {

@@ -105,7 +105,7 @@ public class ULorraTixSlider : UIGrid
 
 	public void ResetPosition()
 	{
-		this.springPanel.target = new Vector3((float)(-816 * this.current), 0f, 0f);
+		this.springPanel.target = new Vector3(-816 * this.current, 0f, 0f);
 		this.springPanel.enabled = true;
 		// Throws if Current is not a valid index, including when the list is empty.
 		this.tempItem = this.itemList[this.Current];
@@ -166,47 +166,47 @@ public class ULorraTixSlider : UIGrid
 			{
 				this.current = this.itemList.Count - 1;
 				this.tempItem = this.itemList[this.itemList.Count - 1];
-				this.springPanel.target = new Vector3((float)(-816 * this.current), 0f, 0f);
+				this.springPanel.target = new Vector3(-816 * this.current, 0f, 0f);
 				this.springPanel.enabled = true;
 			}
 			else
 			{
-				if (Mathf.Abs(x) < (float)(816 * this.current) && (float)(816 * this.current) - Mathf.Abs(x) > 250f)
+				if (Mathf.Abs(x) < 816 * this.current && 816 * this.current - Mathf.Abs(x) > 250f)
 				{
 					// Dragged back more than 250 toward the start: floor picks the card behind.
 					// E.g. current 2 (x -1632), x -1300 gives floor(1300/816) = 1.
 					this.current = (int)Mathf.Floor(Mathf.Abs(x / 816f));
 					this.tempItem = this.itemList[this.current];
-					this.springPanel.target = new Vector3((float)(-816 * this.current), 0f, 0f);
+					this.springPanel.target = new Vector3(-816 * this.current, 0f, 0f);
 					this.springPanel.enabled = true;
 					return;
 				}
-				if (Mathf.Abs(x) > (float)(816 * this.current) && Mathf.Abs(x) - (float)(816 * this.current) > 250f)
+				if (Mathf.Abs(x) > 816 * this.current && Mathf.Abs(x) - 816 * this.current > 250f)
 				{
 					// Dragged more than 250 forward: ceil picks the next card, clamped to the last
 					// index.
 					this.current = (int)Mathf.Ceil(Mathf.Abs(x / 816f));
-					if ((float)this.current > (float)this.itemList.Count - 1f)
+					if (this.current > this.itemList.Count - 1f)
 					{
 						this.current = this.itemList.Count - 1;
 					}
 					this.tempItem = this.itemList[this.current];
-					this.springPanel.target = new Vector3((float)(-816 * this.current), 0f, 0f);
+					this.springPanel.target = new Vector3(-816 * this.current, 0f, 0f);
 					this.springPanel.enabled = true;
 					return;
 				}
 				// Within 250 of the current card, the selection stays and the panel springs back
 				// to it.
-				if (Mathf.Abs(x) < (float)(816 * this.current) && (float)(816 * this.current) - Mathf.Abs(x) < 250f)
+				if (Mathf.Abs(x) < 816 * this.current && 816 * this.current - Mathf.Abs(x) < 250f)
 				{
 					this.tempItem = this.itemList[this.current];
-					this.springPanel.target = new Vector3((float)(-816 * this.current), 0f, 0f);
+					this.springPanel.target = new Vector3(-816 * this.current, 0f, 0f);
 					this.springPanel.enabled = true;
 				}
-				else if (Mathf.Abs(x) > (float)(816 * this.current) && Mathf.Abs(x) - (float)(816 * this.current) < 250f)
+				else if (Mathf.Abs(x) > 816 * this.current && Mathf.Abs(x) - 816 * this.current < 250f)
 				{
 					this.tempItem = this.itemList[this.current];
-					this.springPanel.target = new Vector3((float)(-816 * this.current), 0f, 0f);
+					this.springPanel.target = new Vector3(-816 * this.current, 0f, 0f);
 					this.springPanel.enabled = true;
 				}
 			}

@@ -19,7 +19,7 @@ public class camera_up : MonoBehaviour
 
     private void OnGUI()
     {
-        GUI.Box(new Rect(0f, 0f, (float)Screen.width, (float)Screen.height), this.topGuiTopBG, this.GuiBGStyle);
+        GUI.Box(new Rect(0f, 0f, Screen.width, Screen.height), this.topGuiTopBG, this.GuiBGStyle);
     }
 
     public Texture2D topGuiTopBG;
