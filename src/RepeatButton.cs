@@ -126,32 +126,28 @@ public class RepeatButton : MonoBehaviour
     {
         if (Control && enabled)
         {
-            GameObject target = Control as GameObject;
-            target.SendMessage("OnPress" + name, ID, SendMessageOptions.DontRequireReceiver);
+            Control.SendMessage("OnPress" + name, ID, SendMessageOptions.DontRequireReceiver);
         }
     }
 
     void OnRelease()
     {
-        GameObject target = Control as GameObject;
-        target.SendMessage("OnUp" + name, ID, SendMessageOptions.DontRequireReceiver);
+        Control.SendMessage("OnUp" + name, ID, SendMessageOptions.DontRequireReceiver);
     }
 
     void OnReleaseAsButton()
     {
-        GameObject target = Control as GameObject;
-        target.SendMessage("OnButtonUp" + name, ID, SendMessageOptions.DontRequireReceiver);
+        Control.SendMessage("OnButtonUp" + name, ID, SendMessageOptions.DontRequireReceiver);
     }
     void OnHover(bool isPressed)
     {
         if (Control && enabled)
         {
-            GameObject target = Control as GameObject;
             if (isPressed)
-                target.SendMessage("OnHover" + name, ID, SendMessageOptions.DontRequireReceiver);
+                Control.SendMessage("OnHover" + name, ID, SendMessageOptions.DontRequireReceiver);
             else
             {
-                target.SendMessage("OnHoverUp" + name, ID, SendMessageOptions.DontRequireReceiver);
+                Control.SendMessage("OnHoverUp" + name, ID, SendMessageOptions.DontRequireReceiver);
             }
         }
     }
