@@ -159,7 +159,7 @@ namespace TestTD
 			}
 			// Averages across all four players; with no attacks at all both ratios divide by zero.
 			A.Write("All player attack: " + AllAttackCount + ", avg critical chance: " + (AllCriticalSum / AllAttackCount) + ", actual critical: " 
-				+ ((float)AllActualCritical/(float)AllAttackCount), ConsoleLogType.GameResult);
+				+ (AllActualCritical / (float)AllAttackCount), ConsoleLogType.GameResult);
 		}
 
 		static void OneWave(TdGameState world)
@@ -384,8 +384,8 @@ namespace TestTD
                 AllAttackLost +=  Att.Count;
                 AllDefenderLost += Def.Count;
             }
-            AvgAttackerLost =  AttackerCount - (float)AllAttackLost / (float) Samples;
-            AvgDefenderLost =  DefenderCount - (float)AllDefenderLost / (float) Samples;
+            AvgAttackerLost =  AttackerCount - AllAttackLost / (float) Samples;
+            AvgDefenderLost =  DefenderCount - AllDefenderLost / (float) Samples;
         }
 
 		static void StatClashResult(TdObject Unit1, TdObject Unit2)
@@ -440,7 +440,7 @@ namespace TestTD
 					+ "\t" + TdGameParamDef.UpgradeCost(TdObject.tdoBomber, i) + "\t" + TdGameParamDef.UpgradeCost(TdObject.tdoArtilery, i)
 					+ "\t" + TdGameParamDef.UpgradeCost(TdObject.tdoFactory, i), ConsoleLogType.Analysis);
 			}
-			float Count = (float)0;
+			float Count = 0;
 			// Proportions below 1 step by 0.01, then whole numbers from 1 to 109, so float drift
 			// can shift the last fractional row.
 			while (Count < 1)
