@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The framework and the menu screens (issue 5), driven as the start drives them: the scenes of
+/// The framework and the menu screens, driven as the start drives them: the scenes of
 /// examples/Host/Scenes.cs (the host's), the player loop of the engine stand-in, presses as NGUI sends them.
 /// </summary>
 public class FrameworkTests : GameDriver

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The six minigames of issue 7, each from "Init" to ShowWinner: the framework loads the minigame's
+/// Six of the minigames, each from "Init" to ShowWinner: the framework loads the minigame's
 /// scene (examples/Host/MinigameScenes.cs) and starts it, the pads play it, the test plays the
 /// physics engine's part; then the scoring rules.
 /// </summary>

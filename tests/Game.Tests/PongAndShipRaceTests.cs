@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// CirclePong and ShipRace (issue 8) through their real controllers: the game runs from the home
+/// CirclePong and ShipRace through their real controllers: the game runs from the home
 /// screen into the minigame (scenes of examples/Host/Scenes.cs and MinigameScenes.cs), the tests
 /// send what the pads and the physics engine would.
 /// </summary>
