@@ -116,12 +116,12 @@ public class ArrowsGameController : LorraTix {
     public GameObject goodAnswerText1;	
 	public GameObject wrongAnswerText1;	
     public AnimationClip padAnimation;
-    public int[] answerWaitTimeTable = new int[10];
-    public int[] diceWaitTimeTable = new int[10];
-    public int[] goodAnswersCountTable = new int[10];
+    public int[] answerWaitTimeTable = new int[MaxRoundCount];
+    public int[] diceWaitTimeTable = new int[MaxRoundCount];
+    public int[] goodAnswersCountTable = new int[MaxRoundCount];
     [Range(1, 8)]
     public int totalArmsCount = 4;
-    public int[] armsCountTable = new int[10];
+    public int[] armsCountTable = new int[MaxRoundCount];
     bool[] playerClicked = new bool[4];
     public List<ArrowsPlayer> _players = new List<ArrowsPlayer>();
     ArrowsPlayer[] ap = new ArrowsPlayer[4];

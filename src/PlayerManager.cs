@@ -4,10 +4,10 @@ public class PlayerManager : Singleton<PlayerManager>
 {
     public const int PlayerCount = 4;
 
-    public Player[] playerList = new Player[4];
+    public Player[] playerList = new Player[PlayerCount];
     protected PlayerManager()
     {
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < PlayerCount; i++)
         {
             this.playerList[i] = new Player((PlayerColor)i);
         }

@@ -128,9 +128,9 @@ public class TdClashDef
 
     for(int i = 0; i < ClashDistributionSize; i++)
     {
-      if ((float)i / 11 <= AvgLosses - AvgDelta)
+      if ((float)i / ClashDistributionSize <= AvgLosses - AvgDelta)
         ClashLoosesProb[i] *= RandomLevel;
-      else if ((float)i / 11 > AvgLosses) 
+      else if ((float)i / ClashDistributionSize > AvgLosses) 
         ClashLoosesProb[i] *= RandomLevel;
       sum += ClashLoosesProb[i];
     }

@@ -48,8 +48,8 @@ public class TdGameState
             return;
         if (!StartMinigame())
             return;
-        int[] TdCoins = new int[4];
-        TdSuperpower[] TdLosedSuperpowers = new TdSuperpower[4];
+        int[] TdCoins = new int[PlayerCount];
+        TdSuperpower[] TdLosedSuperpowers = new TdSuperpower[PlayerCount];
         Minigame minigame = Minigame.Archery;
         GetMinigameAward(minigame, ref TdCoins, ref TdLosedSuperpowers);
         // The first award table is kept unless its first-place coins are zero; then later
@@ -595,7 +595,7 @@ public class TdGameState
                     // Walks the players from i+1 and skips the defender and the attacker. Target
                     // becomes the first other player for 0 and the second for 1. With four players
                     // exactly two candidates exist, so the loop always ends.
-                    int Target = (i + 1) % 4;
+                    int Target = (i + 1) % PlayerCount;
                     while (true)                                                // shift target NewPlace times up counting
                     {                                                           // skipping ourself and attacker
                         if (Target != i && Target != up && NewPlace == 0)

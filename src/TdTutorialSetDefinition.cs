@@ -314,14 +314,13 @@ public class TdTutorialSetDefinition {
 	}
 
 	public TdTutorialDefinition GetTutorial(int Index) {
-		// Positions 0 to 2 are guides and 3 to 8 are missions. The literals 3 and 6 match
-		// GuideCount and Count and must be kept in step with them. A negative index throws from
-		// the array access rather than reaching the assert.
-		if (Index < 3) {
+		// Positions 0 to 2 are guides and 3 to 8 are missions. A negative index throws from the
+		// array access rather than reaching the assert.
+		if (Index < GuideCount) {
 			return Guides[Index];
 		}
-		if (Index < 3 + 6) {
-			return Elems[Index - 3];
+		if (Index < GuideCount + Count) {
+			return Elems[Index - GuideCount];
 		}
 		A.ssert(false, "Index of tutorial to big: " + Index);
 		return null;

@@ -26,7 +26,7 @@ public class UnitTriple
     /// Same three units as LeftUnit, MiddleUnit and RightUnit, in that order; NextActiveObject
     /// cycles through this array.
     /// </summary>
-    private UnitWithOperations[] UnitIcons = new UnitWithOperations[3];
+    private UnitWithOperations[] UnitIcons = new UnitWithOperations[UnitIconCount];
 
     public UnitTriple(GameObject MiddleHandler, GameObject LeftHandler, GameObject RightHandler)
     {
@@ -96,20 +96,20 @@ public class UnitTriple
 
         if (Unit != null)
         {
-            for (; i < 3; i++)
+            for (; i < UnitIconCount; i++)
             {
                 if (UnitIcons[i] == Unit)
                     break;
             }
-            if (i >= 3) return null;
+            if (i >= UnitIconCount) return null;
         }
 
-        i = (i + 1)%3;
-        for (int j = 0; j < 3; j++)
+        i = (i + 1)%UnitIconCount;
+        for (int j = 0; j < UnitIconCount; j++)
         {
             if (UnitIcons[i].UnitObject.activeSelf)
                 return UnitIcons[i];
-            i = (i + 1)%3;
+            i = (i + 1)%UnitIconCount;
         }
 
         return null;
