@@ -661,8 +661,8 @@ public class OneCornerP3Run : MonoBehaviour {
             yield break;
         }
 
-        // If one side is already empty, the normal step shows nothing. The counts keep their
-        // values after the critical step.
+        // If one side is already empty, the normal step shows nothing; the counts left by the
+        // critical step are stored.
         if (Values.Left == 0 || Values.Right == 0) {
             SetOurUnitCountInPanelUnits(Sequence.Left.UnitType, Values.Left);
             UpdateOurUnitCountVariables(Values.Left, Sequence.Left.UnitType, Type == CornerType.Defender);
