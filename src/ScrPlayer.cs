@@ -364,15 +364,11 @@ public class ScrPlayerCorner : MonoBehaviour {
     }
 
     public void SetupAvatar( Avatar avatar ) {
-	    Player curPlayer = PlayerManager.GetPlayerByColor(color);
+		// Refresh, the caller, has already looked the item up; with none found there is nothing
+		// to pick.
 		if( activeItem ) {
 			activeItem.OnPick( color );
-		} else if (curPlayer.HasAvatar()) {
-            activeItem = items.GetItemByType( curPlayer.GetAvatarType() );
-            if( activeItem ) {
-                activeItem.OnPick(color);
-            }
-        }
+		}
         PlayerTexture.renderer.material.mainTexture = PlayerManager.GetAvatarTextureForPlayer( color, TextureType.Big );
         PlayerTexture.SetActive( true );
         ChangeDescription( avatar );
