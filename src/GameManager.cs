@@ -344,16 +344,14 @@ public class GameManager : LorraTix
         {
             PlayerManager.ZeroScoresForAllPlayers();
         }
+        if (BuildSettings.Instance.BuildVersion == BuildSettings.GameVersion.FPGSingle)
         {
-            if (BuildSettings.Instance.BuildVersion == BuildSettings.GameVersion.FPGSingle)
+            gameMode = GameMode.Quick;
+            foreach (Map item in MapManager.Instance.mapList)
             {
-                gameMode = GameMode.Quick;
-                foreach (Map item in MapManager.Instance.mapList)
+                if (item.name != BuildSettings.Instance.FPGSingleGame)
                 {
-                    if (item.name != BuildSettings.Instance.FPGSingleGame)
-                    {
-                        item.IsChecked = false; //FPG single
-                    }
+                    item.IsChecked = false; //FPG single
                 }
             }
         }
