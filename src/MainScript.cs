@@ -84,15 +84,19 @@ public class MainScript : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Fires two projectiles 0.75 units to either side of the bomber in its own space.
+	/// Fires two projectiles 0.75 units to either side of the bomber in its own space, both at the
+	/// target: bombs when tmpIsBomb is set, otherwise missiles.
 	/// </summary>
 	void bomberShoot(Transform tmpTarget, bool tmpIsBomb)
 	{
+	MissileScript.ProjectileTypes type = tmpIsBomb ? MissileScript.ProjectileTypes.bomb : MissileScript.ProjectileTypes.missile;
 	Transform obj1 = Instantiate(pociskPrefab, demoBomberAtakujacy.transform.position, demoBomberAtakujacy.transform.rotation) as Transform;
 		   	 obj1.Translate(new Vector3(-0.75f, 0, 0), Space.Self);
+		obj1.GetComponent<MissileScript>().initMe(tmpTarget.position, type, true);
 		
 		Transform obj2 = Instantiate(pociskPrefab, demoBomberAtakujacy.transform.position, demoBomberAtakujacy.transform.rotation) as Transform;
 		   	 obj2.Translate(new Vector3(0.75f, 0, 0), Space.Self);
+		obj2.GetComponent<MissileScript>().initMe(tmpTarget.position, type, true);
 	}
 	
 	void OnGUI()

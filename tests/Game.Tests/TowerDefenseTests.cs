@@ -496,6 +496,44 @@ public class TowerDefenseTests : GameDriver
 		Assert.Equal("3", scene.Corner(PlayerColor.Red).UpgradePanel.Buttons.BombersLevel.Label.text);
 	}
 
+	/// <summary>
+	/// The effects demo (MainScript): each bomber DESTROY button fires two of the TD scene's missiles
+	/// at the target it picks, bombs at a tower and missiles at a fighter, and they blow up there.
+	/// </summary>
+	[Fact]
+	public void DemoBomberDestroyFiresBothProjectilesAtThePickedTarget()
+	{
+		NewScene();
+		MainScript demo = TowerDefenseScene.Add<MainScript>("Demo", null);
+		demo.myPanel = TowerDefenseScene.Add<Animation>("Panel1", null).gameObject;
+		demo.myPanel2 = TowerDefenseScene.Add<Animation>("Panel2", null).gameObject;
+		demo.myPanel3 = TowerDefenseScene.Add<Animation>("Panel3", null).gameObject;
+		demo.myPanel4 = TowerDefenseScene.Add<Animation>("Panel4", null).gameObject;
+		demo.demoBomberAtakujacy = TowerDefenseScene.Go("Bomber", null);
+		demo.pociskPrefab = TDPrefabManager.GetMissilePrototype().transform;
+		GameObject[] targets = new GameObject[6];
+		for (int i = 0; i < 6; i++)
+			(targets[i] = TowerDefenseScene.Go("Target" + i, null)).transform.position = new Vector3(i - 3, 0, 4);
+		demo.destroyFxTwrYellow = targets[0]; demo.destroyFxTwrGreen = targets[1]; demo.destroyFxTwrBlue = targets[2];
+		demo.destroyFxYellow = targets[3]; demo.destroyFxGreen = targets[4]; demo.destroyFxBlue = targets[5];
+		PlayerLoop.Step();
+
+		foreach (var press in new[] { new { y = 200, towers = targets.Take(3), model = "Bomb(Clone)" },
+			new { y = 260, towers = targets.Skip(3), model = "Rocket(Clone)" } })
+		{
+			Input.FeedClick(175, Screen.height - press.y + 25);
+			PlayerLoop.Step();
+			MissileScript[] shots = UnityEngine.Object.FindObjectsOfType(typeof(MissileScript)).Cast<MissileScript>().Where(m => m.IsMissileFlying()).ToArray();
+			Assert.Equal(2, shots.Length);
+			Vector3 target = shots[0].targetPoint;
+			Assert.Contains(press.towers, t => t.transform.position == target);
+			Assert.All(shots, m => Assert.Equal(target, m.targetPoint));
+			Assert.All(shots, m => Assert.NotNull(m.transform.Find(press.model)));
+			Assert.True(PlayerLoop.RunUntil(() => !shots.Any(m => m.IsMissileFlying()), 600));
+			Assert.Contains(UnityEngine.Object.FindObjectsOfType(typeof(Transform)).Cast<Transform>(), t => t.name == "Explosion(Clone)" && t.position == target);
+		}
+	}
+
 	[Fact]
 	public void TutorialGuidesAreChosenById()
 	{
