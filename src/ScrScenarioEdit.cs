@@ -103,10 +103,10 @@ public class ScrScenarioEdit : LorraTix
 		{
 			Property = Resources.Load("EmptyProp", typeof(GameObject)) as GameObject;
 			CreateProps();
-			DisableProp();
 
 			// Collected after creation so the array holds every row just added under the grid.
 			properties = GetComponentsInChildren<ScenarioEditProperty>();
+			DisableProp();
 
 			Environment.SetEnvironmentVariable("MONO_REFLECTION_SERIALIZER", "yes");
 		}
